@@ -24,7 +24,7 @@ namespace IxbeZo
     public partial class MainWindow : Window
     {
         #region MainWindow Properties
-        private enum E_BtnOptType { eBtn_OPT_DEBUG = 0, eBtn_OPT_CFG_UPDATE, eBtn_OPT_START, eBtn_OPT_STOP };
+        private enum E_BtnOptType { eBtn_OPT_DEBUG = 0, eBtn_OPT_CFG_UPDATE, eBtn_OPT_START, eBtn_OPT_STOP, eBtn_OPT_ON_OFF_TEST };
 
         #endregion
 

@@ -1,7 +1,6 @@
 namespace IxbeZo
 {
     using CommonFuncCSharp;
-    using CrcAlgorithms;
     using Microsoft.Win32;
     using System;
     using System.Collections.Generic;

@@ -127,9 +127,6 @@ namespace IxbeZo
             else
                 m_sMotorParamCfg.m_sIpdAlignCfg.byRPD20 = 1;
 
-            // This unconditional assignment runs after the radio button check above, so byRPD20
-            // always ends up 0 whatever radioBtn_RPD20_6us shows.
-            m_sMotorParamCfg.m_sIpdAlignCfg.byRPD20 = 0;
             m_sMotorParamCfg.m_sIpdAlignCfg.byRPD21 = byte.Parse(textBlock_RPD21.Text);
 
             //启动控制参数设定--

@@ -390,7 +390,7 @@ namespace IxbeZo
                 {
                     if (1 == m_byIsLoadDefault)
                     {
-                        textBox_MinSpeed.Text = m_sMotorParamCfg.m_sTargetSpdCurve.wMinSpeed.ToString("0.000");
+                        textBox_MinSpeed.Text = m_sMotorParamCfg.m_sTargetSpdCurve.wMinSpeed.ToString();
                     }
                     else
                     {
@@ -1000,7 +1000,7 @@ namespace IxbeZo
             {
                 if (1 == m_byIsLoadDefault)
                 {
-                    this.textBox_StartCurrent.Text = m_sMotorParamCfg.m_sStartCfg.ToString();
+                    this.textBox_StartCurrent.Text = m_sMotorParamCfg.m_sStartCfg.fStartCurrent.ToString();
                 }
                 else
                 {
