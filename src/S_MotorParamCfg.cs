@@ -27,7 +27,7 @@ namespace IxbeZo
     {
         public byte byJiDuiShu = 4;             //极对数
         public float fDianZu = 1.0f;            //电阻 欧姆
-        public float fDianGan = 1.0f;           //电感
+        public float fDianGan = 0.5f;           //电感 mH
         public float fFanDianDongShi = 1.0f;    //反电动势 V/1000r/min
         public float fCaiYangDDianZu = 0.1f;    //采样电阻 欧姆
         public byte byFanDaBeiShu = 2;          //放大倍数序号：x8
