@@ -160,9 +160,6 @@ namespace IxbeZo
                     textBlock_1_6.Text = " ";
                 }
                 textBlock_1_6.Width = 80;
-                // This assignment overwrites the text chosen just above, so the status bar always
-                // shows the label message whatever the result.
-                textBlock_1_6.Text = lblMessage.Content.ToString();
                 statusBar1.Items.Add(textBlock_1_6);
 
                 if (null != myStoryboard)
@@ -203,12 +200,12 @@ namespace IxbeZo
             // The byte written to register 0x88 packs the slave address into bits 7..1 and the
             // UVLO-disable flag into bit 0; with slave 0x2A and flag 1 the value is 0x55.
             // ShowChipIDInfo unpacks the same layout, so both must change together.
-            sPreRegBuf.adwRegVal[1] = (Byte)((bySlaveId << 1) + (byUvloDis & 0x01));
-            sPreRegBuf.adwRegAdd[1] = 0x88;
+            sPreRegBuf.adwRegVal[0] = (Byte)((bySlaveId << 1) + (byUvloDis & 0x01));
+            sPreRegBuf.adwRegAdd[0] = 0x88;
 
             // Slot 38 of the efuse image mirrors register 0x88 so later reads and ShowChipIDInfo
             // see the value just written, even before the device is read back.
-            m_byREfuseArr[38] = (Byte)sPreRegBuf.adwRegVal[1];
+            m_byREfuseArr[38] = (Byte)sPreRegBuf.adwRegVal[0];
 
             iFunRet = DllDebuggerAPI.DLL_GPLB32CmdPassThrough(1, ref sPreRegBuf);
             if (RetDef.RET_OK != iFunRet) return iFunRet;
@@ -408,7 +405,7 @@ namespace IxbeZo
                 // Communication status is derived only from the pass-through return code here, so
                 // the check for 1 in the success branch below can never be true.
                 m_byCommunicationStatus = 0;
-                iFunRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough((Byte)RegType.eREG_USER_TYPE, ref sPreRegBuf);
+                iFunRet = WriteChipIDReg();
                 if (RetDef.RET_OK != iFunRet)
                 {
                     m_byCommunicationStatus = 1;

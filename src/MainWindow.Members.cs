@@ -42,7 +42,7 @@ namespace IxbeZo
         DoubleAnimation da;
         Storyboard myStoryboard, myStaustStoryboard;
 
-        DispatcherTimer Downloadtimer = new DispatcherTimer();
+        DispatcherTimer Downloadtimer = new DispatcherTimer() { Interval = TimeSpan.FromMilliseconds(100) };
         // OnTimer, OffTimer and timeThread belong to an on/off test run that nothing starts;
         // Window_Closing stops them.
         DispatcherTimer OnTimer = new DispatcherTimer();
@@ -59,6 +59,9 @@ namespace IxbeZo
         public MainWindow()
         {
             InitializeComponent();
+            m_bgWorker.DoWork += ReadMotorStatusWork;
+            m_bgWorker.RunWorkerCompleted += CompleteWork;
+            Downloadtimer.Tick += Downloadtimer_Tick;
 
             Directory.CreateDirectory(Environment.CurrentDirectory + "\\UserConfigFile");
             Directory.CreateDirectory(Environment.CurrentDirectory + "\\log");
