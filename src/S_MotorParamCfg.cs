@@ -90,8 +90,8 @@ namespace IxbeZo
     public class S_RunCfg
     {
         public byte byStaIncTime = 0;
-        public byte byStbInc = 4;
-        public byte byStaInc = 4;
+        public byte byStbInc = 3;
+        public byte byStaInc = 3;
         public float fDqKp = 1.0f;
         public float fDqKi = 0.1f;
         public float fWKp = 1.0f;
