@@ -31,9 +31,11 @@ namespace CommonFuncCSharp
     public enum RegType { eREG_USER_TYPE = 1 };
 
     /// <summary>
-    /// 状态缓冲区的下标
+    /// 状态缓冲区的下标：从eRol_Running_Speed起是16位值(低字节在前)，按InitStatusReg的顺序：
+    /// 运行速度、THETA、OMEGA、UDC、WOUT、UQ、UD、IA/IB/IC max、IA/IB/IC ref、EMF、PWM real、
+    /// IQ fdb、TIM ARR、IPD position(字节2..37)
     /// </summary>
-    public enum Rol_AttrbuteDef { eRol_OP_State = 0 };
+    public enum Rol_AttrbuteDef { eRol_OP_State = 0, eRol_Fault_State = 1, eRol_Running_Speed = 2 };
 
     public enum E_SpdCtrlMode { AUTO_MODE = 2 };
 

@@ -60,6 +60,7 @@ namespace IxbeZo
         {
             InitializeComponent();
             m_bgWorker.DoWork += ReadMotorStatusWork;
+            m_bgWorker.ProgressChanged += ShowMotorStatus;
             m_bgWorker.RunWorkerCompleted += CompleteWork;
             Downloadtimer.Tick += Downloadtimer_Tick;
 
@@ -92,6 +93,7 @@ namespace IxbeZo
             if (File.Exists(strConfig) && OpenSpecifyConfig(strConfig) == 0)
             {
                 UpdateUserConfigToUI();
+                InitStatusReg();
                 checkBox_SimulateComm.IsChecked = (commonConfigSetting.m_byLogEn == 1);
             }
             else

@@ -1,7 +1,9 @@
 // Stand-in for the programmer's native DLL, the USB programmer and the chip behind it: a device
 // that can't be had here. It simulates one programmer with one chip so that the program's code
 // runs: 256 registers (0x01 holds the chip ID 0x02, 0x88 the slave ID 0x2A << 1 at power-up) and
-// an OTP of 1024 one-bit entries, all 0.
+// an OTP of 1024 one-bit entries, all 0. The status buffer reports RUN and the speed command as the
+// running speed while that command (register 0x02) is non-zero, IDLE otherwise, no faults and 0 for
+// the other live values.
 using System;
 using System.Collections.Generic;
 
@@ -28,7 +30,7 @@ public static class DllDebuggerAPI
     }
 
     /// <summary>
-    /// 1 while a background read loop runs; no loop runs here.
+    /// 1 while the program's background reader (the Start worker) reads the status; 0 pauses it.
     /// </summary>
     public static int _sTotalStepCnt = 0;
 
@@ -125,7 +127,9 @@ public static class DllDebuggerAPI
 
     /// <summary>
     /// Reads the programmer's status buffer: byStatusBuf[0] is RUN (4) while the speed command
-    /// (register 0x02) is non-zero, IDLE (0) otherwise. An unknown serial returns 1.
+    /// (register 0x02) is non-zero, IDLE (0) otherwise; byte 1, the fault flags, is 0; bytes 2..3,
+    /// the running speed (low byte first), are the speed command; the other values are 0.
+    /// An unknown serial returns 1.
     /// </summary>
     public static int DLL_GPLB32DownloaderGetNandID(string strDevSN, UInt32 dwReadLen, ref S_ByteArrayDef sByteArray, int iChannel)
     {
@@ -133,7 +137,9 @@ public static class DllDebuggerAPI
         {
             return 1;
         }
+        Array.Clear(sByteArray.byStatusBuf, 0, sByteArray.byStatusBuf.Length);
         sByteArray.byStatusBuf[0] = (s_abyReg[REG_SPD_CTRL] != 0) ? MOTOR_RUN : MOTOR_IDLE;
+        sByteArray.byStatusBuf[2] = s_abyReg[REG_SPD_CTRL];
         return 0;
     }
 }
