@@ -474,9 +474,8 @@ namespace IxbeZo
             {
                 try
                 {
-                    // OpenOrCreate does not truncate. Writing into an existing file overwrites
-                    // from the start and keeps any bytes past the buffer length.
-                    using (FileStream fs = new FileStream(strFileName, FileMode.OpenOrCreate))
+                    // Create truncates an existing file, so it ends up exactly the buffer's length.
+                    using (FileStream fs = new FileStream(strFileName, FileMode.Create))
                     {
                         using (BinaryWriter writeFile = new BinaryWriter(fs))
                         {
@@ -535,14 +534,16 @@ namespace IxbeZo
         }
 
         /// <summary>
-        /// Copies the slave ID and UID1 from hex text boxes into the motor config. Convert.ToByte
-        /// throws on empty text, non-hex text or a value above 0xFF.
+        /// Copies the slave ID and UID1 from hex text boxes into the motor config. A text that
+        /// does not parse makes InitParamBeforeDebug fail first, so this returns before parsing it.
         /// </summary>
         private int CreateDebugOrDwnFile(byte byDebugMode)
         {
             int iRet = 0;
 
             iRet = InitParamBeforeDebug();
+            if (iRet != 0)
+                return iRet;
 
             //read sliveid
 
@@ -698,8 +699,9 @@ namespace IxbeZo
             wData = 0;
             ushort crcinit = 0xFFFF;
 
-            // Register CRC over the 32 register bytes.
-            wData = crc16(m_byEfuseArr, 0x00, byCfgRegNum, crcinit);
+            // Register CRC over the 32 register bytes that the image holds: entries 3..34
+            // (0x88..0xA7), the ones ConvertRegByte2MtpBitBuf expands below.
+            wData = crc16(m_byEfuseArr, 0x03, byCfgRegNum, crcinit);
 
 
             byte byInitStart = 0x80;

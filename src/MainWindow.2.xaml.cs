@@ -449,7 +449,15 @@ namespace IxbeZo
             saveFileDialog1.FilterIndex = 1;
             saveFileDialog1.RestoreDirectory = true;
 
-            ConverUIToParam();
+            try
+            {
+                ConverUIToParam();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                return;
+            }
             // The log flag is taken from the checkbox before the dialog opens; the user
             // configuration is updated only if a file is chosen.
             commonConfigSetting.m_byLogEn = 0;
@@ -832,7 +840,15 @@ namespace IxbeZo
             // The speed control byte is captured before ConverUIToParam overwrites it from the UI,
             // so it can be put back below.
             byte byTmp = m_sMotorParamCfg.m_sUserStatusInfoCfg.bySpdCtrl;
-            ConverUIToParam();
+            // A text box that does not parse fails the operation instead of crashing the handler.
+            try
+            {
+                ConverUIToParam();
+            }
+            catch (Exception)
+            {
+                return 1;
+            }
 
             //Linux spd paras set must after all other paras set
             if ((m_sMotorParamCfg.m_sOnOffTestCfg.byOnOffTestEn == 0x01) || (this.m_eBtnOptType == E_BtnOptType.eBtn_OPT_STOP))

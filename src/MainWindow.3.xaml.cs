@@ -69,8 +69,8 @@ namespace IxbeZo
                 }
             }
             int nRet = 0;
-            // The read thread is suspended before talking to the device. It is restored only when
-            // StopMotorFlow fails; every later return leaves it suspended.
+            // The read thread is suspended before talking to the device and restored on every
+            // return below.
             SurspendReadThread();
             nRet = StopMotorFlow();
             if (nRet != 0)
@@ -180,8 +180,8 @@ namespace IxbeZo
             if (status == false)
             {
                 nRet = (int)S_Errcode.EN_ERR_INVALIDPARA;
-                // This return happens after the read thread has been suspended and the status bar
-                // has been reset, and neither is restored.
+                RestoreReadThread();
+                MessageBox.Show("set opt type Fail...");
                 return;
             }
 
@@ -196,6 +196,7 @@ namespace IxbeZo
             nRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough(0, ref sPreReg);
             if (nRet != 0)
             {
+                RestoreReadThread();
                 MessageBox.Show("read bflash Fail...");
                 return;
             }
@@ -261,6 +262,7 @@ namespace IxbeZo
             nRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough(1, ref sPreReg);
             if (nRet != 0)
             {
+                RestoreReadThread();
                 MessageBox.Show("chip erase flash Fail...");
                 return;
             }
@@ -318,6 +320,7 @@ namespace IxbeZo
             nRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough(1, ref sPreReg);
             if (nRet != 0)
             {
+                RestoreReadThread();
                 MessageBox.Show("write bkflash Fail...");
                 return;
             }
@@ -360,6 +363,7 @@ namespace IxbeZo
 
             if (nRet != 0)
             {
+                RestoreReadThread();
                 MessageBox.Show("write cflash Fail...");
                 return;
             }
@@ -392,6 +396,7 @@ namespace IxbeZo
 
             if (nRet != 0)
             {
+                RestoreReadThread();
                 MessageBox.Show("write ckflash Fail...");
                 return;
             }
@@ -418,10 +423,8 @@ namespace IxbeZo
             dtEndTime = System.DateTime.Now;
             TimeSpan elapsedTime = dtEndTime.Subtract(dtBeginTime);
             string strElapsedTime = elapsedTime.ToString();
-            // TimeSpan.ToString gives "hh:mm:ss" followed by ".fffffff" only when there is a
-            // fractional part. An exact whole-second span yields 8 characters, and Substring(0,
-            // 11) then throws.
-            string strShortElapsedTime = strElapsedTime.Substring(0, 11);/**< corresponds to 23:23:23s*/
+            // The format always gives 11 characters, also for a whole-second span.
+            string strShortElapsedTime = elapsedTime.ToString(@"hh\:mm\:ss\.ff");/**< corresponds to 23:23:23s*/
             // The new TextBlock is discarded; only the status bar item at index 3 is updated.
             TextBlock tbElapsedTimeVal = new TextBlock();
             tbElapsedTimeVal.Text = strShortElapsedTime;
@@ -448,6 +451,7 @@ namespace IxbeZo
             nRet = HandleVerifyFlow();
             if (nRet != 0)
             {
+                RestoreReadThread();
                 MessageBox.Show("read efuse fail");
                 return;
             }
@@ -481,7 +485,7 @@ namespace IxbeZo
             // always equals their sum.
             m_dwTotalCnt = m_dwPassCnt + m_dwFailCnt;
             textBox_TotalCnt.Text = m_dwTotalCnt.ToString();
-
+            RestoreReadThread();
         }
 
 
@@ -580,11 +584,11 @@ namespace IxbeZo
             int nRet = 0;
             OutputDebugString("38");
             SurspendReadThread();
-            // Unlike the write handler, this handler does not restore the read thread when
-            // StopMotorFlow fails.
+            // As in the write handler, the read thread is restored on every return below.
             nRet = StopMotorFlow();
             if (nRet != 0)
             {
+                RestoreReadThread();
                 return;
             }
             ClearWriteEfuseStatus();
@@ -676,6 +680,8 @@ namespace IxbeZo
             if (status == false)
             {
                 nRet = (int)S_Errcode.EN_ERR_INVALIDPARA;
+                RestoreReadThread();
+                MessageBox.Show("set opt type Fail...");
                 return;
             }
 
@@ -688,6 +694,7 @@ namespace IxbeZo
             nRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough(0, ref sPreReg);
             if (nRet != 0)
             {
+                RestoreReadThread();
                 MessageBox.Show("read bflash Fail...");
                 return;
             }
@@ -716,6 +723,7 @@ namespace IxbeZo
             nRet = HandleVerifyFlow();
             if (nRet != 0)
             {
+                RestoreReadThread();
                 MessageBox.Show("read efuse fail");
                 return;
             }
@@ -733,7 +741,7 @@ namespace IxbeZo
                 dtEndTime = System.DateTime.Now;
                 TimeSpan elapsedTime = dtEndTime.Subtract(dtBeginTime);
                 string strElapsedTime = elapsedTime.ToString();
-                string strShortElapsedTime = strElapsedTime.Substring(0, 11);/**< corresponds to 23:23:23s*/
+                string strShortElapsedTime = elapsedTime.ToString(@"hh\:mm\:ss\.ff");/**< corresponds to 23:23:23s*/
                 TextBlock tbElapsedTimeVal = new TextBlock();
                 tbElapsedTimeVal.Text = strShortElapsedTime;
 
@@ -754,6 +762,7 @@ namespace IxbeZo
                 statusBar1.Items.Refresh();
                 Thread.Sleep(100);
             }
+            RestoreReadThread();
         }
     }
 }

@@ -107,8 +107,7 @@ namespace IxbeZo
         }
 
         /// <summary>
-        /// Checks the current entry as a float, limited to half the current base. Negative values
-        /// parse successfully and are not rejected by the upper-bound test.
+        /// Checks the current entry as a float, from 0 to half the current base.
         /// </summary>
         private void textBox_LPNorhCur_LostFocus(object sender, RoutedEventArgs e)
         {
@@ -127,7 +126,7 @@ namespace IxbeZo
                 // float.Parse follows the current culture's decimal separator, so whether "1.5" or
                 // "1,5" is accepted depends on the machine's regional settings.
                 tmp_lpnorhcur = float.Parse(_lpnorhcur);
-                if (tmp_lpnorhcur > tmp_dlpnorhcur)
+                if (tmp_lpnorhcur < 0 || tmp_lpnorhcur > tmp_dlpnorhcur)
                 {
                     MessageBox.Show("invalid value, please input float data between 0.0 and " + tmp_dlpnorhcur.ToString());
                     err = 1;

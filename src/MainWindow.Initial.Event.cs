@@ -30,10 +30,8 @@ namespace IxbeZo
             dtEndTime = DateTime.Now;
             TimeSpan ts = dtEndTime.Subtract(dtBeginTime);
             string strtmp = ts.ToString();
-            // Substring(0, 11) keeps "hh:mm:ss.ff" from the TimeSpan text. A span of a day or more
-            // has a day prefix, and a span with zero fractional seconds prints only 8 characters,
-            // which makes Substring throw.
-            string strElaTime = strtmp.Substring(0, 11);
+            // "hh:mm:ss.ff", 11 characters also for a whole-second span.
+            string strElaTime = ts.ToString(@"hh\:mm\:ss\.ff");
 
             // Three outcomes are handled in order: an exception from the worker, a user cancel,
             // and a normal finish whose Result carries 0 for pass and any other value for fail.
@@ -227,7 +225,15 @@ namespace IxbeZo
             // two-register transfer.
             sPreRegBuf.adwRegAdd[0] = 0x36;// 54;
             String strInputSlaveId = this.textBox_SetI2CAddr.Text;
-            Byte bySlaveAddr = Convert.ToByte(strInputSlaveId, 16);
+            Byte bySlaveAddr;
+            try
+            {
+                bySlaveAddr = Convert.ToByte(strInputSlaveId, 16);
+            }
+            catch (Exception)
+            {
+                return (int)S_Errcode.EN_ERR_INVALIDPARA;
+            }
             sPreRegBuf.adwRegVal[0] = bySlaveAddr;
 
             sPreRegBuf.adwRegAdd[1] = 0x37;//55;
@@ -660,8 +666,9 @@ namespace IxbeZo
                 }
 
                 // The reader must run again so m_wRunningSpeed is refreshed; this loop waits on
-                // that field and has no timeout, so it blocks until the reader reports zero speed.
+                // that field until the reader reports zero speed, for 5 s at most.
                 RestoreReadThread();
+                int iWaitCnt = 0;
                 while (0 != m_wRunningSpeed)
                 {
                     Thread.Sleep(20);
@@ -672,7 +679,12 @@ namespace IxbeZo
                         Thread.Sleep(150);
                         break;
                     }
-
+                    if (++iWaitCnt >= 250)
+                    {
+                        SurspendReadThread();
+                        System.Windows.MessageBox.Show("stop motor timeout.");
+                        return 1;
+                    }
                 }
 
                 // The method ends with the background reader paused, so the caller takes over the
@@ -706,7 +718,7 @@ namespace IxbeZo
             {
                 iFunRet = DllDebuggerAPI.DLL_GPLB32DownloaderGetNandID(strDevice, readLen, ref sByteArrayTmp, 1);
 
-                iFunRet = GetCommStatus();
+                iFunRet |= GetCommStatus();
                 if (iFunRet != RetDef.RET_OK)
                 {
                     System.Windows.MessageBox.Show("usb communication fail.");
@@ -724,7 +736,7 @@ namespace IxbeZo
                         }
                         if (m_byCommunicationStatus == 1)
                         {
-                            return iFunRet;
+                            return 1;
                         }
                     }
                 }
@@ -733,6 +745,12 @@ namespace IxbeZo
                     break;
                 }
                 //通信状态OK 停止电机或者重连后，退出循环
+            }
+            // The target did not answer on the third try either: the status buffer is not valid.
+            if (m_byCommunicationStatus == 1)
+            {
+                System.Windows.MessageBox.Show("Communication fail, Are you sure to connect the target?");
+                return 1;
             }
             m_byMotorStatus = sByteArrayTmp.byStatusBuf[(int)(Rol_AttrbuteDef.eRol_OP_State)];
 

@@ -149,15 +149,21 @@ namespace IxbeZo
              * */
             strTmp = commonConfigSetting.m_strSlaveId;
             // Convert.ToByte with base 16 accepts an optional "0x" prefix, so text written back as
-            // "0x12" round-trips to 0x12. Text that is empty, null-free but not hex, or above FF
-            // throws FormatException or OverflowException here, after all the sections above have
-            // already been copied into m_sMotorParamCfg.
-            tmp = Convert.ToByte(strTmp, 16);
-            m_sMotorParamCfg.m_sUserStatusInfoCfg.bySlaveId = tmp;
-            strTmp = commonConfigSetting.m_strUID1;
-            // Same hex parsing and failure cases as the slave ID.
-            tmp = Convert.ToByte(strTmp, 16);
-            m_sMotorParamCfg.m_sUserStatusInfoCfg.UID1 = tmp;
+            // "0x12" round-trips to 0x12. Text that is empty, not hex, or above FF returns an
+            // error code, after the sections above have already been copied into m_sMotorParamCfg.
+            try
+            {
+                tmp = Convert.ToByte(strTmp, 16);
+                m_sMotorParamCfg.m_sUserStatusInfoCfg.bySlaveId = tmp;
+                strTmp = commonConfigSetting.m_strUID1;
+                // Same hex parsing and failure cases as the slave ID.
+                tmp = Convert.ToByte(strTmp, 16);
+                m_sMotorParamCfg.m_sUserStatusInfoCfg.UID1 = tmp;
+            }
+            catch (Exception)
+            {
+                return 1;
+            }
             m_sMotorParamCfg.m_sUserStatusInfoCfg.bySpdCtrl = commonConfigSetting.m_bySpdCtrl;
             m_sMotorParamCfg.m_sUserStatusInfoCfg.bySpiDebug = commonConfigSetting.m_bySpiDebug;
             m_sMotorParamCfg.m_sUserStatusInfoCfg.byMotorDir = commonConfigSetting.m_byMotorDir;

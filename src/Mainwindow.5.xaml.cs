@@ -59,7 +59,7 @@ namespace IxbeZo
                 // clamped.
                 if (X >= 50 && X <= 435)
                 {
-                    X = (X - 55) / 378 * 100;
+                    X = (X - 50) / 383 * 100;
                     int iWordNeed = iLimitMaxDuty;
                     // Clamping Y to the plot band keeps the scaled value between 0 and the
                     // full-scale value, so the ushort casts below never see a negative number.
@@ -334,7 +334,7 @@ namespace IxbeZo
                     // float.Parse throws on empty or non-numeric text. The catch treats that the
                     // same as an out-of-range value.
                     fCurrent = float.Parse(strCurrent);
-                    if (fCurrent > fMax)
+                    if (fCurrent < 0 || fCurrent > fMax)
                     {
                         System.Windows.MessageBox.Show("invalid value, please input float data between 0.0 and " + fMax);
                         iRet = 1;
@@ -471,7 +471,7 @@ namespace IxbeZo
                 try
                 {
                     fCurrent = float.Parse(strCurrent);
-                    if (fCurrent > fMax)
+                    if (fCurrent < 0 || fCurrent > fMax)
                     {
                         System.Windows.MessageBox.Show("invalid value, please input float data between 0.0 and " + fMax);
                         iRet = 1;
@@ -709,6 +709,7 @@ namespace IxbeZo
             if (!SetOptType)
             {
                 nRet = (int)IndexForDebuggError.ERROR_DEVICE_OPTTYPE_FAILED;                   //设置设备为IIC通行失败
+                RestoreReadThread();
                 return nRet;
             }
             #region for (int n = 0; n < 3; n++)
@@ -744,11 +745,13 @@ namespace IxbeZo
 
                             if (0 != nRet)
                             {
+                                RestoreReadThread();
                                 System.Windows.MessageBox.Show("usb communication fail.");
                                 return nRet;
                             }
                             if (1 == m_byCommunicationStatus)
                             {
+                                RestoreReadThread();
                                 return nRet;
                             }
                         }
@@ -834,6 +837,7 @@ namespace IxbeZo
             if (!SetOptType)
             {
                 nRet = (int)IndexForDebuggError.ERROR_DEVICE_OPTTYPE_FAILED;                   //设置设备为IIC通行失败
+                RestoreReadThread();
                 return nRet;
             }
 
@@ -841,6 +845,7 @@ namespace IxbeZo
 
             if (0 != nRet)
             {
+                RestoreReadThread();
                 return nRet;
             }
 
@@ -862,9 +867,8 @@ namespace IxbeZo
             dtEndTime = System.DateTime.Now;
             TimeSpan tsElapsedTime = dtEndTime.Subtract(dtBeginTime);
             string str = tsElapsedTime.ToString();
-            // The elapsed time is cut to its first 11 characters, hh:mm:ss.ff, as in
-            // "00:00:01.23".
-            string strTimeMsg = str.Substring(0, 11);
+            // The elapsed time as hh:mm:ss.ff, as in "00:00:01.23".
+            string strTimeMsg = tsElapsedTime.ToString(@"hh\:mm\:ss\.ff");
             TextBlock tTextblk1 = new TextBlock();
             tTextblk1.Text = strTimeMsg;
 

@@ -846,6 +846,7 @@ namespace IxbeZo
             //Draw the second duty
             strValue = m_fTableCurveDuty[1].ToString() + "%";
             textPoint = new Point((xLineWidth - byXOffset) * (m_fTableCurveDuty[1] / fDutyMax) + byXOffset - 10, yLineHeight);
+            strAxis(dc, strValue, textPoint);
 
             //Draw the min RPM
             strPercentageDuty = m_fTableCurvesRPM[1].ToString();
@@ -1563,6 +1564,7 @@ namespace IxbeZo
             //Draw the second duty
             strValue = m_fTableCurveDuty[1].ToString() + "%";
             textPoint = new Point((xLineWidth - byXOffset) * (m_fTableCurveDuty[1] / fDutyMax) + byXOffset - 10, yLineHeight);
+            strAxis(dc, strValue, textPoint);
 
             //Draw the min current
             strPercentageDuty = m_fTableCurvesRPM[1].ToString("0.000");
