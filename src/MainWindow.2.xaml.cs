@@ -423,6 +423,7 @@ namespace IxbeZo
                 MessageBox.Show("please connect device...", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK);
                 return;
             }
+            m_eBtnOptType = E_BtnOptType.eBtn_OPT_DEBUG;
              nRtn = ExecuteDebugOperation();
         }
 

@@ -766,20 +766,20 @@ namespace IxbeZo
             {
                 Byte bySpdCtrlMd = m_sMotorParamCfg.m_sOhterCfg.bySpdCtrlMd;
                 // Only automatic speed control can be stopped from here; in other modes the user
-                // is told to stop the motor and RET_OK is returned.
+                // is told to stop the motor and the operation does not go on.
                 if (bySpdCtrlMd != (byte)E_SpdCtrlMode.AUTO_MODE)
                 {
                     MessageBoxResult result = System.Windows.MessageBox.Show("Please stop motor first and try again.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    return iFunRet;
+                    return 1;
                 }
                 // The on/off test stops the motor without asking; every other operation asks
-                // first, and Cancel returns RET_OK without stopping.
+                // first, and Cancel ends the operation without stopping.
                 if (m_eBtnOptType != E_BtnOptType.eBtn_OPT_ON_OFF_TEST)
                 {
                     MessageBoxResult result = System.Windows.MessageBox.Show("Do you want to execute this operation? It will stop motor if you do", "Warning", MessageBoxButton.OKCancel, MessageBoxImage.Warning);
                     if (result == MessageBoxResult.Cancel)
                     {
-                        return iFunRet; 
+                        return 1;
                     }
                 }
 
