@@ -846,8 +846,9 @@ namespace IxbeZo
             {
                 ConverUIToParam();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
                 return 1;
             }
 
