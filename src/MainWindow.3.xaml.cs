@@ -422,7 +422,6 @@ namespace IxbeZo
 
             dtEndTime = System.DateTime.Now;
             TimeSpan elapsedTime = dtEndTime.Subtract(dtBeginTime);
-            string strElapsedTime = elapsedTime.ToString();
             // The format always gives 11 characters, also for a whole-second span.
             string strShortElapsedTime = elapsedTime.ToString(@"hh\:mm\:ss\.ff");/**< corresponds to 23:23:23s*/
             // The new TextBlock is discarded; only the status bar item at index 3 is updated.
@@ -740,7 +739,6 @@ namespace IxbeZo
                 Thread.Sleep(10);
                 dtEndTime = System.DateTime.Now;
                 TimeSpan elapsedTime = dtEndTime.Subtract(dtBeginTime);
-                string strElapsedTime = elapsedTime.ToString();
                 string strShortElapsedTime = elapsedTime.ToString(@"hh\:mm\:ss\.ff");/**< corresponds to 23:23:23s*/
                 TextBlock tbElapsedTimeVal = new TextBlock();
                 tbElapsedTimeVal.Text = strShortElapsedTime;

@@ -29,7 +29,6 @@ namespace IxbeZo
             // the run starts, or the elapsed time shown is meaningless.
             dtEndTime = DateTime.Now;
             TimeSpan ts = dtEndTime.Subtract(dtBeginTime);
-            string strtmp = ts.ToString();
             // "hh:mm:ss.ff", 11 characters also for a whole-second span.
             string strElaTime = ts.ToString(@"hh\:mm\:ss\.ff");
 

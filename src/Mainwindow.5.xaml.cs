@@ -866,7 +866,6 @@ namespace IxbeZo
 
             dtEndTime = System.DateTime.Now;
             TimeSpan tsElapsedTime = dtEndTime.Subtract(dtBeginTime);
-            string str = tsElapsedTime.ToString();
             // The elapsed time as hh:mm:ss.ff, as in "00:00:01.23".
             string strTimeMsg = tsElapsedTime.ToString(@"hh\:mm\:ss\.ff");
             TextBlock tTextblk1 = new TextBlock();
