@@ -1,13 +1,10 @@
 namespace IxbeZo
 {
     using CommonFuncCSharp;
-    using Microsoft.Win32;
     using System;
-    using System.Collections.Generic;
     using System.Threading;
     using System.Windows;
     using System.Windows.Media;
-    using System.Windows.Media.Animation;
     using System.Windows.Shapes;
     using System.Linq;
     using System.Windows.Controls;

@@ -1,19 +1,10 @@
 using System;
 using System.Text;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using System.Threading;
 using System.Windows.Media;
-using IntPtr = System.IntPtr;
-using EventArgs = System.EventArgs;
 using static DllDebuggerAPI;
-using System.Collections.Generic;
 using System.IO;
-using System.Xml.Linq;
-using System.Diagnostics;
-using Microsoft.Win32;
-using System.Windows.Threading;
 
 
 namespace IxbeZo

@@ -1,10 +1,6 @@
 using System;
-using System.IO.Ports;
-using System.Linq;
 using System.Windows;
-using System.Windows.Threading;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Threading;

@@ -4,9 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Microsoft.Win32;
-using NPOI.HPSF;
-using System.Xml.Serialization;
 
 
 namespace IxbeZo
