@@ -1,5 +1,3 @@
-
-
 namespace IxbeZo
 {
     public partial class MainWindow : System.Windows.Window
