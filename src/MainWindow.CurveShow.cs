@@ -48,7 +48,7 @@ namespace IxbeZo
             ///生成FG信号
             float YBMax = (float)(0.78125 * byYMaxSel);
             string YBMax_string = string.Format("{0:F3}", YBMax);
-            YBMax = (float)float.Parse(YBMax_string);
+            YBMax = float.Parse(YBMax_string);
             YBMax = (float)(100 - YBMax);
             float fTo100Percent = 100;
             // This builds the last-point current for the 144 curve: 1.1 * fMaxCurrent - byYMaxSel
@@ -100,16 +100,16 @@ namespace IxbeZo
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = 98;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = fTo100Percent - 98;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._0000_] = YBMax;
-                        if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000_] = (float)100;
-                        else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000_] = fTo100Percent - (float)100;
+                        if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000_] = 100;
+                        else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000_] = fTo100Percent - 100;
                     }
                     else
                     {
                         // Without the 98% option, the 100% duty point itself takes YBMax.
                         dwCurvesTableNum = 5;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._0000] = YBMax;
-                        if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = (float)100;
-                        else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = fTo100Percent - (float)100;
+                        if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = 100;
+                        else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = fTo100Percent - 100;
                     }
                 }
                 else
@@ -130,8 +130,8 @@ namespace IxbeZo
                     if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0300] = (float)75.0;
                     else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0300] = fTo100Percent - (float)75.0;
                     oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._0000] = 100;
-                    if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = (float)100;
-                    else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = fTo100Percent - (float)100;
+                    if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = 100;
+                    else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = fTo100Percent - 100;
                 }
                 // These stop-zone values are the same constants in all three modes: 360 and 1440,
                 // with their sum of 1800. Only fStopVLowVRangeMax differs per mode; here it is

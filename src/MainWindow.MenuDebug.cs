@@ -376,7 +376,7 @@ namespace IxbeZo
             openFileDialog1.FilterIndex = 1;
             openFileDialog1.RestoreDirectory = true;
 
-            if (openFileDialog1.ShowDialog() == (bool)true)
+            if (openFileDialog1.ShowDialog() == true)
             {
                 ClearUIContent();
                 nRtn = 0;
@@ -756,8 +756,8 @@ namespace IxbeZo
                 }
                 for (n = 0; n < sPregParm.byRegisterNum; n++)
                 {
-                    m_nReg = (UInt32)(sPregParm.adwRegAdd[n]);
-                    m_nVal = (UInt32)(sPregParm.adwRegVal[n]);
+                    m_nReg = sPregParm.adwRegAdd[n];
+                    m_nVal = sPregParm.adwRegVal[n];
                     // Only the low byte of each address and each value is printed, so 0x185
                     // appears as Reg[0x85].
                     byTmp = (byte)(m_nReg);

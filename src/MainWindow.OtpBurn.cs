@@ -297,8 +297,8 @@ namespace IxbeZo
 
             // First write: the 110 bytes at buffer offset 0..109 go to target address 512, with
             // the count in entry 0 and the data in entries 1..110.
-            sPreReg.adwRegAdd[0] = (ushort)wTgtAdr;
-            sPreReg.adwRegVal[0] = (ushort)wBufAdr;
+            sPreReg.adwRegAdd[0] = wTgtAdr;
+            sPreReg.adwRegVal[0] = wBufAdr;
             if (m_byWriteBufSrcMode == 1)
             {
                 for (i = 0; i < wBufAdr; i++)
@@ -339,8 +339,8 @@ namespace IxbeZo
             status = DllDebuggerAPI.DLL_GPLB32SetOptType(byCmdType, byOptSubType);
 
             // Second write: 374 entries from buffer offset 128 go to address 128.
-            sPreReg.adwRegAdd[0] = (ushort)uswId;
-            sPreReg.adwRegVal[0] = (ushort)uswLenth;
+            sPreReg.adwRegAdd[0] = uswId;
+            sPreReg.adwRegVal[0] = uswLenth;
             if (m_byWriteBufSrcMode == 1)
             {
                 for (i = 0; i < uswLenth; i++)
@@ -372,8 +372,8 @@ namespace IxbeZo
             // Third write: 374 entries from buffer offset 640 go to address 640. The check at the
             // top of the method has already ensured that these equal the ones sent in the second
             // write.
-            sPreReg.adwRegAdd[0] = (ushort)uswDestAdr;
-            sPreReg.adwRegVal[0] = (ushort)uswLenth;
+            sPreReg.adwRegAdd[0] = uswDestAdr;
+            sPreReg.adwRegVal[0] = uswLenth;
             if (m_byWriteBufSrcMode == 1)
             {
                 for (i = 0; i < uswLenth; i++)
@@ -406,7 +406,7 @@ namespace IxbeZo
             // them.
             if (checkBox_SimulateComm.IsChecked == true)
             {
-                sPreRReg.byRegisterNum = (byte)40;
+                sPreRReg.byRegisterNum = 40;
                 if (m_byWriteBufSrcMode == 1)
                     Bit2Byte(sPreRReg.byRegisterNum, m_byWEfuseBitArr);
                 else if (m_byWriteBufSrcMode == 2)

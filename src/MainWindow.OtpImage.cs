@@ -445,7 +445,7 @@ namespace IxbeZo
             for (j = 0; j < length * 8; j++)
             {
                 if ((j % 8) == 0)
-                    buftmp = (ushort)((UInt16)(buf[i++]) << 8);
+                    buftmp = (ushort)(buf[i++] << 8);
                 shift1 = (ushort)(crc ^ buftmp);
                 crc = (ushort)(crc << 1);
                 buftmp = (ushort)(buftmp << 1);

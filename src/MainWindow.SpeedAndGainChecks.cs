@@ -770,18 +770,18 @@ namespace IxbeZo
             {
                 if (i <= 15)
                 {
-                    DWRegAddr = (UInt32)sPreReg.adwRegAdd[i];
+                    DWRegAddr = sPreReg.adwRegAdd[i];
                     m_byREfuseArr[i] = (byte)sPreReg.adwRegVal[i];
                 }
                 else
                     if (i <= 34)
                     {
-                        DWRegAddr = (UInt32)sPreReg.adwRegAdd[i];
+                        DWRegAddr = sPreReg.adwRegAdd[i];
                         m_byREfuseArr[i] = (byte)sPreReg.adwRegVal[i];
                     }
                     else
                     {
-                        DWRegAddr = (UInt32)sPreReg.adwRegAdd[i];
+                        DWRegAddr = sPreReg.adwRegAdd[i];
                         m_byREfuseArr[i] = (byte)sPreReg.adwRegVal[i];
                     }
             }
@@ -850,7 +850,7 @@ namespace IxbeZo
             // This leaves sPreReg holding the combined 39-entry table.
             for (i = 0; i < sPreCcfgReg.byRegisterNum; i++)
             {
-                DWRegAddr = (UInt32)sPreCcfgReg.adwRegAdd[i];
+                DWRegAddr = sPreCcfgReg.adwRegAdd[i];
                 m_byREfuseArr[35 + i] = (byte)sPreCcfgReg.adwRegVal[i];
 
                 sPreReg.adwRegAdd[(35 + i)] = DWRegAddr;

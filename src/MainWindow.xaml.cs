@@ -80,10 +80,10 @@ namespace IxbeZo
             m_sMotorParamCfg.m_sFocParamCfg.bySpdBw = byte.Parse(txtBlock_SpdBw.Text);								                                          //转速，波窗口
             m_sMotorParamCfg.m_sFocParamCfg.byEbwMode = byte.Parse(txtBlock_EBwMode.Text);							                                          //位置估算器带宽选择模式
 
-            m_sMotorParamCfg.m_sFocParamCfg.fLeadAngleSet = (float)float.Parse(txtBlock_LeadAngle.Text);							                              //位置角度补偿,可自动小于最小滞后角度，滞后角度=0时，byLeadAngle=0x80
+            m_sMotorParamCfg.m_sFocParamCfg.fLeadAngleSet = float.Parse(txtBlock_LeadAngle.Text);							                              //位置角度补偿,可自动小于最小滞后角度，滞后角度=0时，byLeadAngle=0x80
             m_sMotorParamCfg.m_sFocParamCfg.byEkNum = Byte.Parse(txtBlock_EKNum.Text);								                                          //累加系数
             m_sMotorParamCfg.m_sFocParamCfg.wEbw = ushort.Parse(textBox_EBw.Text);									                                          //Ebw(HFI模式选择2个字节 1270时写成Ebw=127*16+8=2040)
-            m_sMotorParamCfg.m_sFocParamCfg.fAtoBw = (float)float.Parse(textBox_AtoBw.Text);							                                      //角度闭环带宽
+            m_sMotorParamCfg.m_sFocParamCfg.fAtoBw = float.Parse(textBox_AtoBw.Text);							                                      //角度闭环带宽
 
             //--位置预定位或高频检测(Align)设定--
             m_sMotorParamCfg.m_sIpdAlignCfg.byRpdAlignEn = (byte)comboBox_RPDAlign.SelectedIndex;   //Align模式
@@ -129,9 +129,9 @@ namespace IxbeZo
 
             //启动控制参数设定--
             m_sMotorParamCfg.m_sStartCfg.byControlMode = (byte)comboBox_ContrlMode.SelectedIndex;							//控制模式（电流或者速度）
-            m_sMotorParamCfg.m_sStartCfg.fStartCurrent = (float)float.Parse(textBox_StartCurrent.Text);						//启动电流阈值
+            m_sMotorParamCfg.m_sStartCfg.fStartCurrent = float.Parse(textBox_StartCurrent.Text);						//启动电流阈值
             m_sMotorParamCfg.m_sStartCfg.byFocEfreqAccx = byte.Parse(textBlock_EFreQAcc.Text);							//电频率爬升加速度系数
-            m_sMotorParamCfg.m_sStartCfg.fFocEfreqMinx = (float)float.Parse(textBlock_EFreQMin.Text);					//最小电频率系数
+            m_sMotorParamCfg.m_sStartCfg.fFocEfreqMinx = float.Parse(textBlock_EFreQMin.Text);					//最小电频率系数
             //--开环启动电频率保持时间设定 x--
             if (radioButton_EFreQHold_1x.IsChecked == true)
                 m_sMotorParamCfg.m_sStartCfg.byFocEfreqHold = 0;
@@ -170,10 +170,10 @@ namespace IxbeZo
             m_sMotorParamCfg.m_sRunCfg.byStaInc = byte.Parse(textBlock_StaInc.Text);			                                //A状态增量
                                                                                                                                 //电流环KP,积分 Kp
 
-            m_sMotorParamCfg.m_sRunCfg.fDqKp = (float)float.Parse(textBox_DQKp.Text);
-            m_sMotorParamCfg.m_sRunCfg.fDqKi = (float)float.Parse(textBox_DQKi.Text);	                                        //D,Q轴电流环KP,积分 Ki
-            m_sMotorParamCfg.m_sRunCfg.fWKp = (float)float.Parse(textBox_WKp.Text);
-            m_sMotorParamCfg.m_sRunCfg.fWKi = (float)float.Parse(textBox_WKi.Text);				                                //转速环KP,积分 Ki
+            m_sMotorParamCfg.m_sRunCfg.fDqKp = float.Parse(textBox_DQKp.Text);
+            m_sMotorParamCfg.m_sRunCfg.fDqKi = float.Parse(textBox_DQKi.Text);	                                        //D,Q轴电流环KP,积分 Ki
+            m_sMotorParamCfg.m_sRunCfg.fWKp = float.Parse(textBox_WKp.Text);
+            m_sMotorParamCfg.m_sRunCfg.fWKi = float.Parse(textBox_WKi.Text);				                                //转速环KP,积分 Ki
             m_sMotorParamCfg.m_sRunCfg.byWoutMax = byte.Parse(textBox_WOutMax.Text);			                                //转速环上限配置
 
             // Read once here and reused for m_sOhterCfg.bySpdCtrlMd below, so the hysteresis
@@ -241,9 +241,9 @@ namespace IxbeZo
             m_sMotorParamCfg.m_sProtectCfg.wLockMinSpeed = ushort.Parse(textBox_LockMinSpeed.Text);//最小堵转转速
             m_sMotorParamCfg.m_sProtectCfg.wLocMaxSpeed = ushort.Parse(textBox_LockMaxSpeed.Text);//最大堵转转速
             m_sMotorParamCfg.m_sProtectCfg.byLockEmfThd = byte.Parse(textBlock_LockEmfThd.Text);//静反电动势阈值
-            m_sMotorParamCfg.m_sProtectCfg.fLockEmf = (float)float.Parse(TextBox_LockEmf.Text);//静反电动势无感堵转保护阈值
+            m_sMotorParamCfg.m_sProtectCfg.fLockEmf = float.Parse(TextBox_LockEmf.Text);//静反电动势无感堵转保护阈值
 
-            m_sMotorParamCfg.m_sProtectCfg.fLpNorhCurrent = (float)float.Parse(textBox_LPNorhCur.Text);	 //失相保护阈值
+            m_sMotorParamCfg.m_sProtectCfg.fLpNorhCurrent = float.Parse(textBox_LPNorhCur.Text);	 //失相保护阈值
 
             //--其它系统设定--
             //控制方式（电流模式、电压模式、CP模式）
