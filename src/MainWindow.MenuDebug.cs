@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using static DllDebuggerAPI;
 using System.IO;
+using CommonFuncCSharp;
 
 
 namespace IxbeZo
@@ -552,8 +553,8 @@ namespace IxbeZo
             S_PreReg nsPreReg = new S_PreReg();
             // The copy buffers hold 384 entries; byRegisterNum is a byte, so any count of 255 or
             // less fits.
-            nsPreReg.adwRegAdd = new UInt32[384];
-            nsPreReg.adwRegVal = new UInt32[384];
+            nsPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
+            nsPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
             int count = 0;
             nsPreReg.byRegisterNum = sPreReg.byRegisterNum;
             for (count = 0; count < sPreReg.byRegisterNum; count++)
@@ -574,8 +575,8 @@ namespace IxbeZo
         {
             bool bRtn = true;
             S_PreReg nsPreReg = new S_PreReg();
-            nsPreReg.adwRegAdd = new UInt32[384];
-            nsPreReg.adwRegVal = new UInt32[384];
+            nsPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
+            nsPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
             int count = 0;
             nsPreReg.byRegisterNum = sPreReg.byRegisterNum;
             for (count = 0; count < sPreReg.byRegisterNum; count++)
@@ -596,8 +597,8 @@ namespace IxbeZo
         {
             bool bRtn = true;
             S_PreReg nsPreReg = new S_PreReg();
-            nsPreReg.adwRegAdd = new UInt32[384];
-            nsPreReg.adwRegVal = new UInt32[384];
+            nsPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
+            nsPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
             int count = 0;
 
             nsPreReg.byRegisterNum = sPreRReg.byRegisterNum;
@@ -617,8 +618,8 @@ namespace IxbeZo
         {
             bool bRtn = true;
             S_PreReg nsPreReg = new S_PreReg();
-            nsPreReg.adwRegAdd = new UInt32[384];
-            nsPreReg.adwRegVal = new UInt32[384];
+            nsPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
+            nsPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
             int count = 0;
 
             nsPreReg.byRegisterNum = sPreRReg.byRegisterNum;

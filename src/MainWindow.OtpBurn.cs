@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Threading;
+using CommonFuncCSharp;
 
 namespace IxbeZo
 {
@@ -128,8 +129,8 @@ namespace IxbeZo
             i = 0;
             int nUnitVal = 0;
             DllDebuggerAPI.S_PreReg sPreReg = new DllDebuggerAPI.S_PreReg();
-            sPreReg.adwRegAdd = new UInt32[384];
-            sPreReg.adwRegVal = new UInt32[384];
+            sPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
+            sPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
             this.sPreReg.byRegisterNum = 34;
             for (i = 0; i < this.sPreReg.byRegisterNum; i++)
             {
@@ -647,8 +648,8 @@ namespace IxbeZo
             // As in the write handler, the local struct shadows the field and is cleared only up
             // to the field's count of 34.
             DllDebuggerAPI.S_PreReg sPreReg = new DllDebuggerAPI.S_PreReg();
-            sPreReg.adwRegAdd = new UInt32[384];
-            sPreReg.adwRegVal = new UInt32[384];
+            sPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
+            sPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
             this.sPreReg.byRegisterNum = 34;
             for (i = 0; i < this.sPreReg.byRegisterNum; i++)
             {

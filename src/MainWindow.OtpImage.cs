@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using CommonFuncCSharp;
 
 
 namespace IxbeZo
@@ -27,8 +28,8 @@ namespace IxbeZo
             int i = 0;
             DllDebuggerAPI.S_PreReg sPreReg = new DllDebuggerAPI.S_PreReg();
 
-            sPreReg.adwRegAdd = new UInt32[384];
-            sPreReg.adwRegVal = new UInt32[384];
+            sPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
+            sPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
 
 
             // Only the first 34 address and value slots are zeroed here. The reads below use slot
@@ -672,8 +673,8 @@ namespace IxbeZo
 
             DllDebuggerAPI.S_PreReg sTmpPreReg = new DllDebuggerAPI.S_PreReg();
 
-            sTmpPreReg.adwRegAdd = new UInt32[384];
-            sTmpPreReg.adwRegVal = new UInt32[384];
+            sTmpPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
+            sTmpPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
 
             sPreReg.byRegisterNum = 34;
 
