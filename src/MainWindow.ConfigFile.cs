@@ -26,11 +26,10 @@ namespace IxbeZo
         /// <returns>返回执行结果的错误码 0：表示成功</returns>
         public int OpenSpecifyConfig(string filename)
         {
-            string szFilePath = filename;
             int iRet = 0;
             // The parser must be assigned before this call; the property does no null check,
             // unlike UpdateUIDataToUserCfg.
-            iRet = commonConfigSetting.LoadConfig(szFilePath);
+            iRet = commonConfigSetting.LoadConfig(filename);
             // On a non-zero code nothing is copied, so m_sMotorParamCfg keeps its previous values
             // and stays consistent with itself.
             if (iRet != 0)

@@ -13,30 +13,18 @@ namespace IxbeZo
             gridCLCurve.Children.Add(oDrawCW);
             ushort dwStopVLow = 1440;
             ushort dwStopVMiddle = 360;//中间段转速
-            byte dwStopSminDutyStep = 1;//DutyStep (单位 1% ) 1%
-            float fStopSminDutyHyster = 1.0f *12;
-            byte wStopSminDivRPM = 1;
-            float fStopVRangeMax = (ushort)(dwStopVMiddle + dwStopVLow);
-            float fStopVLowVRangeMax = fStopVRangeMax * 1.25F;
-            int dwCurvesTableNum = 0;
 
             //参数的读取
             byte byControlMode = this.m_sMotorParamCfg.m_sStartCfg.byControlMode;
             byte byPwmOffDis = this.m_sMotorParamCfg.m_sOhterCfg.byPwmOffDis;
             byte byCurveEnSpd = this.m_sMotorParamCfg.m_sOhterCfg.byCurveEnSpd;
             byte byPwmRevEn = this.m_sMotorParamCfg.m_sOhterCfg.byPwmRevEn;
-            byte byXON0 = this.m_sMotorParamCfg.m_sTargetSpdCurve.byXON0;
-            byte byX_ON = this.m_sMotorParamCfg.m_sTargetSpdCurve.byX_ON;
             ushort wMinSpeed = this.m_sMotorParamCfg.m_sTargetSpdCurve.wMinSpeed;
             ushort wMaxSpeed = this.m_sMotorParamCfg.m_sTargetSpdCurve.wMaxSpeed;
             float fMinCurrent = this.m_sMotorParamCfg.m_sTargetSpdCurve.fMinCurrent;
             float fMaxCurrent = this.m_sMotorParamCfg.m_sTargetSpdCurve.fMaxCurrent;
             byte byYMaxSel = this.m_sMotorParamCfg.m_sTargetSpdCurve.byYMaxSel;
             byte byPwmX98En = this.m_sMotorParamCfg.m_sTargetSpdCurve.byPwmX98En;
-            byte byY_ON = this.m_sMotorParamCfg.m_sTargetSpdCurve.byY_ON;
-            byte byY_25 = this.m_sMotorParamCfg.m_sTargetSpdCurve.byY_25;
-            byte byY_50 = this.m_sMotorParamCfg.m_sTargetSpdCurve.byY_50;
-            byte byY_75 = this.m_sMotorParamCfg.m_sTargetSpdCurve.byY_75;
             // float.Parse throws on empty or non-numeric text and uses the current culture. These
             // text blocks must hold a number before this method runs.
             float xON0 = float.Parse(this.textBlock_XON0.Text);
@@ -95,7 +83,6 @@ namespace IxbeZo
                     // final 100% point. The final point then takes YBMax instead.
                     if (byPwmX98En == (byte)EnmCurve0RPM.V_LOW)
                     {
-                        dwCurvesTableNum = 6;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._0000] = 100;
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = 98;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = fTo100Percent - 98;
@@ -106,7 +93,6 @@ namespace IxbeZo
                     else
                     {
                         // Without the 98% option, the 100% duty point itself takes YBMax.
-                        dwCurvesTableNum = 5;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._0000] = YBMax;
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = 100;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._0000] = fTo100Percent - 100;
@@ -116,7 +102,6 @@ namespace IxbeZo
                 { // 曲线50
                     // On the non-144 curve, the 100% duty point is always plotted at 100, whatever
                     // byYMaxSel is.
-                    dwCurvesTableNum = 5;
                     oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._1440] = YON;
                     if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = xON;
                     else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = fTo100Percent - xON;
@@ -152,7 +137,6 @@ namespace IxbeZo
                     // It then rises to fMaxCurrent at the 98% or 100% point.
                     if (byPwmOffDis == (byte)EnmPwmOffDis.OFFY0RING)
                     {
-                        dwCurvesTableNum = 6;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._1440] = fMaxCurrent;
                         // In reverse duty, the start point is written as 100 directly. This equals
                         // 100 - 0.
@@ -181,7 +165,6 @@ namespace IxbeZo
                         // Without OFFY0RING, the curve drops to 0 between xON0 and xON. It then
                         // jumps from 0 to fMinCurrent at the same duty xON, which needs one more
                         // point than the OFFY0RING layout.
-                        dwCurvesTableNum = 7;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._1440] = fMaxCurrent;
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = 0;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = fTo100Percent;
@@ -215,7 +198,6 @@ namespace IxbeZo
                     // fMaxCurrent at 100% duty. No 98% point is added.
                     if (byPwmOffDis == (byte)EnmPwmOffDis.OFFY0RING)
                     {
-                        dwCurvesTableNum = 5;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._1440] = fMaxCurrent;
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = 0;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = fTo100Percent;
@@ -236,7 +218,6 @@ namespace IxbeZo
                     {
                         // This is the zero segment without the 98% point. It ends with fMaxCurrent
                         // at 100% duty.
-                        dwCurvesTableNum = 6;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._1440] = fMaxCurrent;
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = 0;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = fTo100Percent;
@@ -276,7 +257,6 @@ namespace IxbeZo
                 {
                     if (byPwmOffDis == (byte)EnmPwmOffDis.OFFY0RING)
                     {
-                        dwCurvesTableNum = 6;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._1440] = wMaxSpeed;
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = 0;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = fTo100Percent;
@@ -304,7 +284,6 @@ namespace IxbeZo
                     {
                         // Without OFFY0RING, the speed drops to 0 between xON0 and xON, then jumps
                         // to wMinSpeed at xON.
-                        dwCurvesTableNum = 7;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._1440] = wMaxSpeed;
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = 0;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = fTo100Percent;
@@ -334,7 +313,6 @@ namespace IxbeZo
                     // With the 98% option off, the curve ends at wMaxSpeed at 100% duty.
                     if (byPwmOffDis == (byte)EnmPwmOffDis.OFFY0RING)
                     {
-                        dwCurvesTableNum = 5;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._1440] = wMaxSpeed;
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = 0;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = fTo100Percent;
@@ -355,7 +333,6 @@ namespace IxbeZo
                     {
                         // This is the zero segment between xON0 and xON, ending at wMaxSpeed at
                         // 100% duty.
-                        dwCurvesTableNum = 6;
                         oDrawCW.m_fTableCurvesRPM[(int)EnmCurveEn._1440] = wMaxSpeed;
                         if (byPwmRevEn == (byte)EnmPwmRevEn.NORMAL) oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = 0;
                         else oDrawCW.m_fTableCurveDuty[(int)EnmCurveEn._1440] = fTo100Percent;

@@ -464,7 +464,7 @@ namespace IxbeZo
 
         private void btn_ReadID_Click(object sender, RoutedEventArgs e)
         {
-            int i, j;
+            int i;
             int iFunRet = RetDef.RET_OK;
 
             if (!btn_ReadID.IsEnabled)

@@ -38,7 +38,6 @@ namespace IxbeZo
         /// </summary>
         private bool GetFaultStringByIndex(StringBuilder strBuildTmp, byte byIndex)
         {
-            string str = strBuildTmp.ToString();
             int i = 0;
             byte byTmp = 0;
 
@@ -62,37 +61,31 @@ namespace IxbeZo
                     switch (i)
                     {
                         case 0:
-                            str += "Stall";
                             strBuildTmp.Append("Stall");
                             ellipse_DuZhan.Fill = Brushes.Red;
                             break;
 
                         case 1:
-                            str += "LossPhase";
                             strBuildTmp.Append("LossPhase");
                             ellipse_LossPhase.Fill = Brushes.Red;
                             break;
 
                         case 2:
-                            str += "OVOL";
                             strBuildTmp.Append("OVOL");
                             ellipse_OverVoltage.Fill = Brushes.Red;
                             break;
 
                         case 3:
-                            str += "UVOL";
                             strBuildTmp.Append("UVOL");
                             ellipse_UnderVoltage.Fill = Brushes.Red;
                             break;
 
                         case 4:
-                            str += "TSD";
                             strBuildTmp.Append("TSD");
                             ellipse_OverTemp.Fill = Brushes.Red;
                             break;
 
                         case 5:
-                            str += "OCP";
                             strBuildTmp.Append("OCP");
                             ellipse_OverCurrent.Fill = Brushes.Red;
                             break;
@@ -281,8 +274,7 @@ namespace IxbeZo
             {
                 return 1;
             }
-            string fileName = filename;
-            nRtn = commonConfigSetting.SaveConfig(fileName);
+            nRtn = commonConfigSetting.SaveConfig(filename);
             if (nRtn != 0)
             {
                 return nRtn;
@@ -369,7 +361,6 @@ namespace IxbeZo
 
         private void menuOpen_Click(object sender, RoutedEventArgs e)
         {
-            int nRtn = 0;
             Microsoft.Win32.OpenFileDialog openFileDialog1 = new Microsoft.Win32.OpenFileDialog();
             openFileDialog1.InitialDirectory = Environment.CurrentDirectory + "\\UserConfigFile";
             // The pattern *pfd has no dot, so it matches any name that ends in "pfd".
@@ -380,8 +371,7 @@ namespace IxbeZo
             if (openFileDialog1.ShowDialog() == true)
             {
                 ClearUIContent();
-                nRtn = 0;
-                nRtn = OpenSpecifyConfig(openFileDialog1.FileName);
+                OpenSpecifyConfig(openFileDialog1.FileName);
                 UpdateUserConfigToUI();
                 // The log checkbox follows the loaded file: it is ticked only when m_byLogEn is 1.
                 checkBox_SimulateComm.IsChecked = false;
@@ -398,17 +388,15 @@ namespace IxbeZo
 
         private void MenuLoadDefaultCfg_Click(object sender, RoutedEventArgs e)
         {
-            bool bRst = true;
             //清除原有显示内容
             ClearUIContent();
             //读取缺省参数
-            bRst = this.LoadDefaultConfig();
+            this.LoadDefaultConfig();
             
         }
 
         private void MenuDebug_Click(object sender, RoutedEventArgs e)
         {
-            int nRtn = 0;
             // The Debug button's enabled state is used to tell whether a device is connected.
             if (btnDebug.IsEnabled == false)
             {
@@ -416,7 +404,7 @@ namespace IxbeZo
                 return;
             }
             m_eBtnOptType = E_BtnOptType.eBtn_OPT_DEBUG;
-             nRtn = ExecuteDebugOperation();
+            ExecuteDebugOperation();
         }
 
         private void MenuStop_Click(object sender, RoutedEventArgs e)
@@ -436,7 +424,6 @@ namespace IxbeZo
 
         private void MenuSave_Click(object sender, RoutedEventArgs e)
         {
-            int outmsg = 0; int j = 0;
             Microsoft.Win32.SaveFileDialog saveFileDialog1 = new Microsoft.Win32.SaveFileDialog();
             saveFileDialog1.Filter = "pfd files(*.pfd)|*.pfd";
             saveFileDialog1.FilterIndex = 1;
@@ -463,7 +450,7 @@ namespace IxbeZo
             if (saveFileDialog1.ShowDialog() == true)
             {
                 UpdateUIDataToUserCfg();
-                j = SaveSpecifyConfig(saveFileDialog1.FileName.ToString());
+                SaveSpecifyConfig(saveFileDialog1.FileName.ToString());
             }
             else
             {
@@ -492,7 +479,7 @@ namespace IxbeZo
                     outmsg = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 System.Windows.MessageBox.Show("invalid value, please input hex format integer between 0x00 and 0x7F.");
                 outmsg = 1;
@@ -522,9 +509,8 @@ namespace IxbeZo
 
         private void btnDebug_Click(object sender, RoutedEventArgs e)
         {
-            int outmsg = 0;
             m_eBtnOptType = E_BtnOptType.eBtn_OPT_DEBUG;
-            outmsg = ExecuteDebugOperation();
+            ExecuteDebugOperation();
 
         }
 
@@ -645,7 +631,6 @@ namespace IxbeZo
         private bool ArrayToTxt(string[] array, string path)
         {
             string tmp;
-            string strOut; ;
 
             if (path == null || array == null)
             {
@@ -829,7 +814,6 @@ namespace IxbeZo
 
         private int InitParamBeforeDebug()
         {
-            int nRtn = 0;
             // The speed control byte is captured before ConverUIToParam overwrites it from the UI,
             // so it can be put back below.
             byte byTmp = m_sMotorParamCfg.m_sUserStatusInfoCfg.bySpdCtrl;

@@ -125,9 +125,7 @@ namespace IxbeZo
             // field, which is set to 34, so only the first 34 entries of the local arrays are
             // cleared. Both arrays hold 384 entries, and the largest block below uses indices
             // 0..374.
-            int nUnitAdr = 0;
             i = 0;
-            int nUnitVal = 0;
             DllDebuggerAPI.S_PreReg sPreReg = new DllDebuggerAPI.S_PreReg();
             sPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
             sPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
@@ -138,11 +136,10 @@ namespace IxbeZo
                 sPreReg.adwRegVal[i] = 0;
             }
 
-            ProgressBar pbDownload = new ProgressBar();
             // Index 6 is the progress bar added last in the sequence above: Device, value, Elaps
             // label, elapsed value, ellipse, flag, bar. Any change to that sequence moves the
             // indices 3 and 6 used later in this method.
-            pbDownload = (ProgressBar)statusBar1.Items.GetItemAt(6);
+            ProgressBar pbDownload = (ProgressBar)statusBar1.Items.GetItemAt(6);
             System.Windows.Duration duratDownload = new System.Windows.Duration(TimeSpan.FromSeconds(1.0));
             DoubleAnimation daDownload = new DoubleAnimation(60, duratDownload);
             pbDownload.BeginAnimation(ProgressBar.ValueProperty, daDownload);
@@ -183,7 +180,6 @@ namespace IxbeZo
             }
 
             ushort wBufAdr = 110;
-            ushort wCtrlAdr = 0;
             ushort wTgtAdr = 512;
 
             // In read mode, entry 0 carries the byte count (110). The returned data comes back in
@@ -421,18 +417,12 @@ namespace IxbeZo
             TimeSpan elapsedTime = dtEndTime.Subtract(dtBeginTime);
             // The format always gives 11 characters, also for a whole-second span.
             string strShortElapsedTime = elapsedTime.ToString(@"hh\:mm\:ss\.ff");/**< corresponds to 23:23:23s*/
-            // The new TextBlock is discarded; only the status bar item at index 3 is updated.
-            TextBlock tbElapsedTimeVal = new TextBlock();
-            tbElapsedTimeVal.Text = strShortElapsedTime;
-
-
-            tbElapsedTimeVal = (TextBlock)statusBar1.Items.GetItemAt(3);
+            TextBlock tbElapsedTimeVal = (TextBlock)statusBar1.Items.GetItemAt(3);
             tbElapsedTimeVal.Text = strShortElapsedTime;
 
             statusBar1.Items.Refresh();
 
-            ProgressBar pbChange1 = new ProgressBar();
-            pbChange1 = (ProgressBar)statusBar1.Items.GetItemAt(6);
+            ProgressBar pbChange1 = (ProgressBar)statusBar1.Items.GetItemAt(6);
             System.Windows.Duration duratProgress1 = new System.Windows.Duration(TimeSpan.FromSeconds(1.0));
             DoubleAnimation daProgress1 = new DoubleAnimation(80, duratProgress1);
             pbChange1.BeginAnimation(ProgressBar.ValueProperty, daProgress1);
@@ -466,8 +456,7 @@ namespace IxbeZo
                 textBox_PassedCnt.Text = m_dwPassCnt.ToString();
 
 
-                ProgressBar pbChange3 = new ProgressBar();
-                pbChange3 = (ProgressBar)statusBar1.Items.GetItemAt(6);
+                ProgressBar pbChange3 = (ProgressBar)statusBar1.Items.GetItemAt(6);
                 System.Windows.Duration duratProgress3 = new System.Windows.Duration(TimeSpan.FromSeconds(1.0));
                 DoubleAnimation daProgress3 = new DoubleAnimation(100, duratProgress3);
                 pbChange3.BeginAnimation(ProgressBar.ValueProperty, daProgress3);
@@ -565,7 +554,6 @@ namespace IxbeZo
         private void btn_Verify_Click(object sender, RoutedEventArgs e)
         {
             int i = 0;
-            int nUnitAdr = 0;
             if (btn_ReadID.IsEnabled == false)
             {
                 MessageBox.Show("please connect device...", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK);
@@ -635,8 +623,7 @@ namespace IxbeZo
             statusBar1.Items.Add(pbChange);
             dtBeginTime = System.DateTime.Now;
 
-            ProgressBar pbChange1 = new ProgressBar();
-            pbChange1 = (ProgressBar)statusBar1.Items.GetItemAt(6);
+            ProgressBar pbChange1 = (ProgressBar)statusBar1.Items.GetItemAt(6);
             System.Windows.Duration duratProgress1 = new System.Windows.Duration(TimeSpan.FromSeconds(1.0));
             DoubleAnimation daProgress1 = new DoubleAnimation(40, duratProgress1);
             pbChange1.BeginAnimation(ProgressBar.ValueProperty, daProgress1);
@@ -682,7 +669,6 @@ namespace IxbeZo
             }
 
             ushort wBufAdr = 110;
-            ushort wCtrlAdr = 0;
             ushort wTgtAdr = 512;
 
             sPreReg.adwRegAdd[0] = 0;
@@ -737,17 +723,12 @@ namespace IxbeZo
                 dtEndTime = System.DateTime.Now;
                 TimeSpan elapsedTime = dtEndTime.Subtract(dtBeginTime);
                 string strShortElapsedTime = elapsedTime.ToString(@"hh\:mm\:ss\.ff");/**< corresponds to 23:23:23s*/
-                TextBlock tbElapsedTimeVal = new TextBlock();
-                tbElapsedTimeVal.Text = strShortElapsedTime;
-
-
-                tbElapsedTimeVal = (TextBlock)statusBar1.Items.GetItemAt(3);
+                TextBlock tbElapsedTimeVal = (TextBlock)statusBar1.Items.GetItemAt(3);
                 tbElapsedTimeVal.Text = strShortElapsedTime;
 
                 statusBar1.Items.Refresh();
 
-                ProgressBar pbChange3 = new ProgressBar();
-                pbChange3 = (ProgressBar)statusBar1.Items.GetItemAt(6);
+                ProgressBar pbChange3 = (ProgressBar)statusBar1.Items.GetItemAt(6);
                 System.Windows.Duration duratProgress3 = new System.Windows.Duration(TimeSpan.FromSeconds(1.0));
                 DoubleAnimation daProgress3 = new DoubleAnimation(100, duratProgress3);
                 pbChange3.BeginAnimation(ProgressBar.ValueProperty, daProgress3);

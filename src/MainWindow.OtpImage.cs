@@ -69,13 +69,12 @@ namespace IxbeZo
 
             byte byPageStart = 0;
             byte byPageEnd = 0;
-            bool bRet1 = false;
 
             byPageStart = 5;
             byPageEnd = 5;
             // Selects the page range for the next pass-through read, so it must come before the
             // read it belongs to.
-            bRet1 = DllDebuggerAPI.DLL_GPLB32SetOptType(byPageStart, byPageEnd);
+            DllDebuggerAPI.DLL_GPLB32SetOptType(byPageStart, byPageEnd);
 
             //read back admin flash section
             sPreReg.adwRegAdd[0] = wInitParamSectionstart_admin;
@@ -139,7 +138,7 @@ namespace IxbeZo
 
            byPageStart = 6;
            byPageEnd = 5;
-           bRet1  = DllDebuggerAPI.DLL_GPLB32SetOptType(byPageStart, byPageEnd);
+           DllDebuggerAPI.DLL_GPLB32SetOptType(byPageStart, byPageEnd);
 
             //index 80 read back flash param  
             sPreReg.adwRegAdd[0] = wInitParamSectionstart;
@@ -183,7 +182,7 @@ namespace IxbeZo
 
             byPageStart = 6;
             byPageEnd = 5;
-            bRet1 = DllDebuggerAPI.DLL_GPLB32SetOptType(byPageStart, byPageEnd);
+            DllDebuggerAPI.DLL_GPLB32SetOptType(byPageStart, byPageEnd);
 
       
             //index 0x280 read back flash MTP OTP section 
@@ -242,13 +241,7 @@ namespace IxbeZo
         /// </summary>
         public int LogEfuse2Bin(string strUserFilePath)
         {
-            ushort wCrcVal = 0;
-
-
             int b_ret = 0;
-
-
-            wCrcVal = m_wTgtSrcVal;
 
             b_ret = WriteEfuse2Bin(true, m_byAdminREfuseBitArr, strUserFilePath);
             LogReadEfueToTxt();
@@ -309,8 +302,6 @@ namespace IxbeZo
 
         private void btn_Open_Click(object sender, RoutedEventArgs e)
         {
-            int iRet = 0;
-
             Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
             dlg.InitialDirectory = Environment.CurrentDirectory + "\\UserConfigFile";
 
@@ -332,7 +323,7 @@ namespace IxbeZo
         /// Loads a 1024-byte bin into m_byREfuseBitArr and shows its chained CRC and I2C address.
         /// It always returns 0, whatever the file result.
         /// </summary>
-        private int DoOpenOperation(string strTmp)
+        private int DoOpenOperation(string strBinFile)
         {
             ushort wCrcVal = 0;
 
@@ -340,42 +331,34 @@ namespace IxbeZo
 
             String str;
 
-            string strBinTempFile = strTmp;
-
             // The read fills m_byREfuseBitArr in place, so a failed or short read can leave the
             // previous contents there.
-            b_ret = WriteEfuse2Bin(false, m_byREfuseBitArr, strBinTempFile);
+            b_ret = WriteEfuse2Bin(false, m_byREfuseBitArr, strBinFile);
             if (0 == b_ret)
             {
-                textBox_CodeFile.Text = strBinTempFile;
-                textBox_CodeFile.ToolTip = strBinTempFile;
-                m_strWriteBinFile = strBinTempFile;
+                textBox_CodeFile.Text = strBinFile;
+                textBox_CodeFile.ToolTip = strBinFile;
+                m_strWriteBinFile = strBinFile;
 
-                byte DevType = 7;
-          
+                byte byOffset = 0x0080;
+                ushort wParamLen = 374;
+                ushort crcinit = 0xFFFF;
 
-                if (DevType == 7)
-                {
-                    byte byOffset = 0x0080;
-                    ushort wParamLen = 374;
-                    ushort crcinit = 0xFFFF;
-
-                    // Same chained CRC as the generate and verify paths: seed 0xFFFF over 0x0080,
-                    // then the result over 0x0280, each 374 entries.
-                    wCrcVal = crc16(m_byREfuseBitArr, byOffset, wParamLen, crcinit);
-     
-                    ushort wOffset1 = 0x0280;
-       
-                    wCrcVal = crc16(m_byREfuseBitArr, wOffset1, wParamLen, wCrcVal);
-                    byte slvidLoc_s = byOffset;
-                    // Entries 1..7 of the parameter section each hold one bit, placed at bits
-                    // 1..7; entry 0 is ignored. Shifting right by one gives the 7-bit address. For
-                    // example, entries 1..7 = 1,0,0,0,0,0,0 give byslvid 0x02, shown as 0x01.
-                    byte byslvid = (byte)((m_byREfuseBitArr[slvidLoc_s + 7] << 7) + (m_byREfuseBitArr[slvidLoc_s + 6] << 6) + (m_byREfuseBitArr[slvidLoc_s + 5] << 5) + (m_byREfuseBitArr[slvidLoc_s + 4] << 4) + (m_byREfuseBitArr[slvidLoc_s + 3] << 3) + (m_byREfuseBitArr[slvidLoc_s + 2] << 2) + (m_byREfuseBitArr[slvidLoc_s + 1] << 1));
-                    String strI2CValue;
-                    strI2CValue = String.Format("0x{0:X2}", (byslvid >> 1));
-                    label_Bin_I2CAddr.Content = strI2CValue;
-                }
+                // Same chained CRC as the generate and verify paths: seed 0xFFFF over 0x0080,
+                // then the result over 0x0280, each 374 entries.
+                wCrcVal = crc16(m_byREfuseBitArr, byOffset, wParamLen, crcinit);
+ 
+                ushort wOffset1 = 0x0280;
+   
+                wCrcVal = crc16(m_byREfuseBitArr, wOffset1, wParamLen, wCrcVal);
+                byte slvidLoc_s = byOffset;
+                // Entries 1..7 of the parameter section each hold one bit, placed at bits
+                // 1..7; entry 0 is ignored. Shifting right by one gives the 7-bit address. For
+                // example, entries 1..7 = 1,0,0,0,0,0,0 give byslvid 0x02, shown as 0x01.
+                byte byslvid = (byte)((m_byREfuseBitArr[slvidLoc_s + 7] << 7) + (m_byREfuseBitArr[slvidLoc_s + 6] << 6) + (m_byREfuseBitArr[slvidLoc_s + 5] << 5) + (m_byREfuseBitArr[slvidLoc_s + 4] << 4) + (m_byREfuseBitArr[slvidLoc_s + 3] << 3) + (m_byREfuseBitArr[slvidLoc_s + 2] << 2) + (m_byREfuseBitArr[slvidLoc_s + 1] << 1));
+                String strI2CValue;
+                strI2CValue = String.Format("0x{0:X2}", (byslvid >> 1));
+                label_Bin_I2CAddr.Content = strI2CValue;
                 
                 //show current crc value
                 str = String.Format("0x{0:X4}", wCrcVal);
@@ -549,23 +532,11 @@ namespace IxbeZo
             byte byslvid = Convert.ToByte(strTmp, 16);
             m_sMotorParamCfg.m_sUserStatusInfoCfg.bySlaveId = byslvid;
 
-            byte byslvid1 = m_sMotorParamCfg.m_sUserStatusInfoCfg.bySlaveId;
-
-            //save UVLO_Dis
-            byte b_UVLO_Dis = m_sMotorParamCfg.m_eSpecialRegCfg.byUvloDis;
-
             //read uid1
 
             strTmp = textBox_UID1.Text;
             byslvid = Convert.ToByte(strTmp, 16);
             m_sMotorParamCfg.m_sUserStatusInfoCfg.UID1 = byslvid;
-
-
-            if (iRet != 0)
-                return iRet;
-           
-
-
 
             return iRet;
 
@@ -641,14 +612,11 @@ namespace IxbeZo
         /// </summary>
         private void btn_Generate_Click(object sender, RoutedEventArgs e)
         {
-            byte DevType = 7;
-
             /*------Generate New Efuse Bin file start--------*/
             string strDate = string.Format("{0:yyyyMMdd_HHmmss}", DateTime.Now);
 
             //no Target bin file exist, auto generate
-            if (DevType == 7)
-                m_strWriteBinFile = (Environment.CurrentDirectory + "\\UserConfigFile\\" + "FT8215" + "_" + strDate + ".bin");
+            m_strWriteBinFile = (Environment.CurrentDirectory + "\\UserConfigFile\\" + "FT8215" + "_" + strDate + ".bin");
 
             //show default file path
             this.textBox_CodeFile.Text = m_strWriteBinFile;

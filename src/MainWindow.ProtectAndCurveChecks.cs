@@ -41,7 +41,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch(Exception ex)
+            catch(Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and " + tmp_dlockminspd.ToString());
                 err = 1;
@@ -87,7 +87,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and " + tmp_dlockmaxspd.ToString());
                 err = 1;
@@ -131,7 +131,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input float data between 0.0 and " + tmp_dlpnorhcur.ToString());
                 err = 1;
@@ -176,7 +176,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and " + tmp_dmaxspd.ToString());
                 err = 1;
@@ -213,7 +213,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and 31.");
                 err = 1;
@@ -249,7 +249,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and 63.");
                 err = 1;
@@ -286,7 +286,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and 127.");
                 err = 1;
@@ -319,7 +319,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and 127.");
                 err = 1;
@@ -352,7 +352,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and 127.");
                 err = 1;
@@ -385,7 +385,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and 127.");
                 err = 1;
@@ -422,7 +422,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and 63.");
                 err = 1;
@@ -459,7 +459,7 @@ namespace IxbeZo
                     err = 1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("invalid value, please input decimal integer between 0 and 100.");
                 err = 1;

@@ -20,27 +20,9 @@ namespace IxbeZo
         /// </summary>
         private void gridCLCurve_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            int iLimitMaxDuty = 0;
             ushort wLabelX, wLabelY;
             string pInfo1, pInfo2;
 
-            // iLimitMaxDuty is 5 in mode 0 or when PWM-off is disabled, and 6 otherwise.
-            if (m_sMotorParamCfg.m_sStartCfg.byControlMode == 0)
-            {
-                iLimitMaxDuty = 5;
-            }
-            else
-            {
-                if (1 == m_sMotorParamCfg.m_sOhterCfg.byPwmOffDis)
-                {
-                    iLimitMaxDuty = 5;
-                }
-                else
-                {
-                    iLimitMaxDuty = 6;
-                }
-            }
-            NormalDrawingElement8215ClsLp sNormalValueCL = new NormalDrawingElement8215ClsLp();
             System.Windows.Point p = e.GetPosition(gridCLCurve);
             double X = p.X;
             double Y = p.Y;
@@ -55,7 +37,6 @@ namespace IxbeZo
                 if (X >= 50 && X <= 435)
                 {
                     X = (X - 50) / 383 * 100;
-                    int iWordNeed = iLimitMaxDuty;
                     // Clamping Y to the plot band keeps the scaled value between 0 and the
                     // full-scale value, so the ushort casts below never see a negative number.
                     if (Y < 35)
@@ -91,7 +72,6 @@ namespace IxbeZo
                     // X=50 maps to 0 % and X=433 to 100 %. X=435 gives about 100.5, which the cast
                     // truncates to 100.
                     X = (X - 50) / 383 * 100;
-                    int iWordNeed = iLimitMaxDuty;
                     if (Y < 35)
                     {
                         Y = 35;
@@ -131,7 +111,6 @@ namespace IxbeZo
                 if (X >= 50 && X <= 435)
                 {
                     X = (X - 50) / 383 * 100;
-                    int iWordNeed = iLimitMaxDuty;
                     if (Y < 35)
                     {
                         Y = 35;
@@ -243,7 +222,6 @@ namespace IxbeZo
             }
             else
             {
-                String strMsg= "invalid value, please input floating number between " + dMin + " and " + dMax;
                 return 1;
             }
         }
@@ -259,7 +237,6 @@ namespace IxbeZo
             }
             else
             {
-                String strMsg = "invalid value, please input decimal integer between " + iMin + " and " + iMax;
                 return 1;
             }
 
@@ -787,11 +764,9 @@ namespace IxbeZo
             }
             #endregion
 
-            ProgressBar pPB1 = new ProgressBar();
-
             // Index 6 is the progress bar added above. It is updated to 40 % once the first block
             // has been read.
-            pPB1 = (ProgressBar)statusBar1.Items.GetItemAt(6);
+            ProgressBar pPB1 = (ProgressBar)statusBar1.Items.GetItemAt(6);
             Duration duration1 = new Duration(TimeSpan.FromSeconds(1));
             DoubleAnimation doubleanimation1 = new DoubleAnimation(40, duration1);
             pPB1.BeginAnimation(ProgressBar.ValueProperty, doubleanimation1);
@@ -863,17 +838,13 @@ namespace IxbeZo
             TimeSpan tsElapsedTime = dtEndTime.Subtract(dtBeginTime);
             // The elapsed time as hh:mm:ss.ff, as in "00:00:01.23".
             string strTimeMsg = tsElapsedTime.ToString(@"hh\:mm\:ss\.ff");
-            TextBlock tTextblk1 = new TextBlock();
-            tTextblk1.Text = strTimeMsg;
-
             // Index 3 is the "00:00:00" time block created above, so its text is replaced in
             // place.
-            tTextblk1 = (TextBlock)statusBar1.Items.GetItemAt(3);
+            TextBlock tTextblk1 = (TextBlock)statusBar1.Items.GetItemAt(3);
             tTextblk1.Text = strTimeMsg;
             statusBar1.Items.Refresh();
 
-            ProgressBar pPB2 = new ProgressBar();
-            pPB2 = (ProgressBar)statusBar1.Items.GetItemAt(6);
+            ProgressBar pPB2 = (ProgressBar)statusBar1.Items.GetItemAt(6);
             Duration duration2 = new Duration(TimeSpan.FromSeconds(1));
             DoubleAnimation doubleanimation2 = new DoubleAnimation(100, duration2);
             pPB2.BeginAnimation(ProgressBar.ValueProperty, doubleanimation2);

@@ -366,15 +366,13 @@ namespace IxbeZo
                                                                                                                             //--状态查询内容配置--
 
             //UI-SlaveID
-            string str10 = textBox_SlvID.Text;
             // Slave ID and UID1 are typed in hexadecimal: "1A" gives 26, and anything above "FF"
             // throws an OverflowException.
-            byte bySlvId = Convert.ToByte(str10, 16);
+            byte bySlvId = Convert.ToByte(textBox_SlvID.Text, 16);
             m_sMotorParamCfg.m_sUserStatusInfoCfg.bySlaveId = bySlvId;
 
             //UI-UID1
-            string szUID1 = textBox_UID1.Text;
-            byte UID1 = Convert.ToByte(szUID1, 16);
+            byte UID1 = Convert.ToByte(textBox_UID1.Text, 16);
             m_sMotorParamCfg.m_sUserStatusInfoCfg.UID1 = UID1;
 
             //UI-SpdCtrl
@@ -443,7 +441,6 @@ namespace IxbeZo
             slider.Ticks = null;
             double dbTmp1 = 0.0;
             double dbTmp2 = 0.0;
-            double dbTmp3 = 0.0;
             ushort wi = 0;
 
             //最小值
