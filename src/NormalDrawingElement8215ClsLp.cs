@@ -25,9 +25,9 @@ namespace IxbeZo
         public const UInt16 MAX_SPEED_PWM_CNT6 = 6;
         public const UInt16 MAX_SPD_98EN_CNT7 = 7;
         public const UInt16 MAX_VOL_CNT5 = 5;
-        public Pen blackPen = new Pen(Brushes.Yellow, DrawingConstants.PenThickness);
-        public Pen redPen = new Pen(Brushes.Black, DrawingConstants.PenThickness);
-        public Pen whitePen = new Pen(null, DrawingConstants.PenThickness);
+        public Pen yellowPen = new Pen(Brushes.Yellow, DrawingConstants.PenThickness);
+        public Pen blackPen = new Pen(Brushes.Black, DrawingConstants.PenThickness);
+        public Pen invisiblePen = new Pen(null, DrawingConstants.PenThickness);
         public UInt16 wStopVLow = 1000;
         public UInt16 wStopVRange = 2000;
         public UInt16 wStopVLowVRange = 5000;
@@ -143,7 +143,7 @@ namespace IxbeZo
         /// Draws a 12-pt label whose top-left corner is at xTextPnt. The size passed to the
         /// constructor is overridden for every character by SetFontSize.
         /// </summary>
-        public void strAxis(DrawingContext dct, string strText, Point xTextPnt)
+        public void DrawLabel(DrawingContext dct, string strText, Point xTextPnt)
         {
             int i32TextLength = strText.Length;
             FormattedText fmText = new FormattedText(
@@ -205,45 +205,42 @@ namespace IxbeZo
             //第1条线从(byXOffset,yLineHeight)点到(xLineWidth,yLineHeight)横线条
             Point ppN1 = new Point(byXOffset, yLineHeight);
             Point ppN2 = new Point(xLineWidth, yLineHeight);
-            dc.DrawLine(blackPen, ppN1, ppN2); //横线          
+            dc.DrawLine(yellowPen, ppN1, ppN2); //横线          
 
             // The two short strokes form the arrow head at the right end of the X axis.
             ppN1 = new Point(xLineWidth, yLineHeight);
             ppN2 = new Point(xLineWidth - 5, yLineHeight - 3);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             ppN1 = new Point(xLineWidth, yLineHeight);
             ppN2 = new Point(xLineWidth - 5, yLineHeight + 3);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
 
 
             // The vertical axis is drawn from the baseline up to y = 0, and its arrow head is at
             // the top.
             ppN1 = new Point(byXOffset, yLineHeight);
             ppN2 = new Point(byXOffset, 0); //竖线
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             ppN1 = new Point(byXOffset, 0);
             ppN2 = new Point(byXOffset + 3, 5);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             ppN1 = new Point(byXOffset, 0);
             ppN2 = new Point(byXOffset - 3, 5);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             //开始画大于的虚线
             xLineWidth -= 40;  //本应该从40开始,但为了向右的箭头,从30开始,等箭头画完,再从40偏移10象素
             float tmpx0, tmpy0, tmpx1, tmpy1, tmpx2, tmpy2;
             // Holds the x of the second breakpoint, captured on the first pass (i == 0). Later
             // horizontal guide lines start there instead of at the Y axis.
-            float tmpy1y2 = 0;
+            float guideStartX = 0;
             Point p2, p3, p4;
             Pen dashPen = new Pen(Brushes.LightGray, 1);
-            // This is the same Pen object as dashPen, not a copy. Setting DashStyle here changes
-            // both.
-            Pen dashYellowPen = dashPen;
             List<double> dashes = new List<double>();
             dashes.Add(3);
             dashes.Add(6);
             // Dash pattern: 3 on, 6 off, in multiples of pen thickness, with the pattern starting
             // at offset 2.
-            dashYellowPen.DashStyle = new DashStyle(dashes, 2);
+            dashPen.DashStyle = new DashStyle(dashes, 2);
 
             int i = 0;
             // Active-high PWM: breakpoints are walked from index 0 upward, so duty increases left
@@ -272,35 +269,35 @@ namespace IxbeZo
 
                         // Runs only on the first pass, when i + 1 is index 1.
                         if (i + 1 == 1)
-                            tmpy1y2 = tmpx2;
+                            guideStartX = tmpx2;
 
                         p2 = new Point(tmpx1, tmpy1);
                         p3 = new Point(tmpx2, tmpy2);
-                        dc.DrawLine(blackPen, p2, p3);//横线
+                        dc.DrawLine(yellowPen, p2, p3);//横线
 
                         // On the last pass of the 7-point curve this draws the guides for points 4
-                        // and 5. The horizontal guide for point 5 starts at tmpy1y2 rather than at
+                        // and 5. The horizontal guide for point 5 starts at guideStartX rather than at
                         // the axis.
                         if (m_i32Cnt == MAX_SPD_98EN_CNT7 && i == 4)
                         {
                             Point ppY4, ppY5, ppY6, ppY7, ppH2, ppH3;
                             ppY4 = new Point(byXOffset, tmpy1);
                             ppY5 = new Point(tmpx1, tmpy1);
-                            dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                            dc.DrawLine(dashPen, ppY4, ppY5);
 
-                            ppH2 = new Point(tmpy1y2, tmpy2);
+                            ppH2 = new Point(guideStartX, tmpy2);
                             ppH3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
 
                             ppY6 = new Point(tmpx2, tmpy2);
                             ppY7 = new Point(tmpx2, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
                         }
 
                         tmpx0 = (float)((xLineWidth - byXOffset) * (m_fTableCurveDuty[i + 2] / fDutyMax) + byXOffset);
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 2] / fStopVLowVRangeMax));
                         p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p3, p4);
+                        dc.DrawLine(yellowPen, p3, p4);
 
                         // Drops a guide from point 6, the last of the 7, down to the X axis.
                         if (m_i32Cnt == MAX_SPD_98EN_CNT7 && i + 2 == 6)
@@ -309,7 +306,7 @@ namespace IxbeZo
                             Point ppY10, ppY11;
                             ppY10 = p4;
                             ppY11 = new Point(tmpx0, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                            dc.DrawLine(dashPen, ppY10, ppY11);
                         }
 
                     }
@@ -322,11 +319,11 @@ namespace IxbeZo
                         tmpy2 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 1] / fStopVLowVRangeMax));
 
                         if (i + 1 == 1)
-                            tmpy1y2 = tmpx2;
+                            guideStartX = tmpx2;
 
                         p2 = new Point(tmpx1, tmpy1);
                         p3 = new Point(tmpx2, tmpy2);
-                        dc.DrawLine(blackPen, p2, p3);//横线
+                        dc.DrawLine(yellowPen, p2, p3);//横线
                         // On the 5-point curve, pass i == 2 draws the horizontal guide for point 2
                         // and the vertical guides for points 2 and 3.
                         if (m_i32Cnt == MAX_SPEED_CNT5 && i == 2)
@@ -334,22 +331,22 @@ namespace IxbeZo
                             Point ppY6, ppY7, ppY8, ppY9, ppY12, ppY13;
                             ppY8 = new Point(byXOffset, tmpy1);
                             ppY9 = new Point(tmpx1, tmpy1);
-                            dc.DrawLine(dashYellowPen, ppY8, ppY9);
+                            dc.DrawLine(dashPen, ppY8, ppY9);
 
                             ppY12 = new Point(tmpx1, tmpy1);
                             ppY13 = new Point(tmpx1, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY12, ppY13);
+                            dc.DrawLine(dashPen, ppY12, ppY13);
 
                             ppY6 = new Point(tmpx2, tmpy2);
                             ppY7 = new Point(tmpx2, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
                         }
 
                         tmpx0 = (float)((xLineWidth - byXOffset) * (m_fTableCurveDuty[i + 2] / fDutyMax) + byXOffset);
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 2] / fStopVLowVRangeMax));
 
                         p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p3, p4);
+                        dc.DrawLine(yellowPen, p3, p4);
 
                         // Also runs on pass i == 2. It draws the guides for point 4, the final
                         // point.
@@ -357,12 +354,12 @@ namespace IxbeZo
                         {
                             //从最后1个点往下画虚线到底部
                             Point ppH2, ppH3, ppY10, ppY11;
-                            ppH2 = new Point(tmpy1y2, tmpy0);
+                            ppH2 = new Point(guideStartX, tmpy0);
                             ppH3 = p4;
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
                             ppY10 = p4;
                             ppY11 = new Point(tmpx0, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                            dc.DrawLine(dashPen, ppY10, ppY11);
                         }
                     }
                     else  //8215 PWM 高有效 没有超过98% 使能超过97%全力运行
@@ -391,33 +388,33 @@ namespace IxbeZo
                             }
 
                             if (i + 1 == 1)
-                                tmpy1y2 = tmpx2;
+                                guideStartX = tmpx2;
 
                             p2 = new Point(tmpx1, tmpy1);
                             p3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(blackPen, p2, p3);//横线
+                            dc.DrawLine(yellowPen, p2, p3);//横线
 
                             // Skips the first pass. On pass 2 the horizontal guide starts at the
-                            // axis; on pass 4 it starts at tmpy1y2.
+                            // axis; on pass 4 it starts at guideStartX.
                             if (m_i32Cnt == 6 && i != 0)
                             {
                                 Point ppH1, ppY4, ppY5, ppY6, ppY7;
                                 if (i == 2)
                                     ppH1 = new Point(byXOffset, tmpy1);
                                 else
-                                    ppH1 = new Point(tmpy1y2, tmpy1);
+                                    ppH1 = new Point(guideStartX, tmpy1);
 
                                 ppY4 = ppH1;
                                 ppY5 = p2;
-                                dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                                dc.DrawLine(dashPen, ppY4, ppY5);
 
                                 ppY6 = p2;
                                 ppY7 = new Point(tmpx1, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
 
                                 ppY6 = p3;
                                 ppY7 = new Point(tmpx2, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
                             }
 
                             // With 6 points the last pass is i == 4, and index i + 2 = 6 is beyond
@@ -445,7 +442,7 @@ namespace IxbeZo
                                 }
 
                                 p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                                dc.DrawLine(blackPen, p3, p4);
+                                dc.DrawLine(yellowPen, p3, p4);
 
                                 // Only the 5-point curve takes this path, on its last pass (i ==
                                 // 2). It draws the guides for the final point 4.
@@ -453,12 +450,12 @@ namespace IxbeZo
                                 {
                                     //从最后1个点往下画虚线到底部
                                     Point ppH2, ppH3, ppY10, ppY11;
-                                    ppH2 = new Point(tmpy1y2, tmpy0);
+                                    ppH2 = new Point(guideStartX, tmpy0);
                                     ppH3 = p4;
-                                    dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                    dc.DrawLine(dashPen, ppH2, ppH3);
                                     ppY10 = p4;
                                     ppY11 = new Point(tmpx0, (yLineHeight));
-                                    dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                                    dc.DrawLine(dashPen, ppY10, ppY11);
                                 }
                             }
                         }
@@ -473,11 +470,11 @@ namespace IxbeZo
                             tmpy2 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 1] / fStopVLowVRangeMax));
 
                             if (i + 1 == 1)
-                                tmpy1y2 = tmpx2;
+                                guideStartX = tmpx2;
 
                             p2 = new Point(tmpx1, tmpy1);
                             p3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(blackPen, p2, p3);//横线
+                            dc.DrawLine(yellowPen, p2, p3);//横线
                             // On the last pass of the 6-point curve this draws the guides for
                             // points 4 and 5.
                             if (m_i32Cnt == 6 && i == 4)//PWM 8215_6使能PWM禁能情况
@@ -485,18 +482,18 @@ namespace IxbeZo
                                 Point ppY4, ppY5, ppY6, ppY7, ppH2, ppH3;
                                 ppY4 = new Point(byXOffset, tmpy1);
                                 ppY5 = new Point(tmpx1, tmpy1);
-                                dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                                dc.DrawLine(dashPen, ppY4, ppY5);
 
                                 ppY6 = new Point(tmpx1, tmpy1);
                                 ppY7 = new Point(tmpx1, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
 
-                                ppH2 = new Point(tmpy1y2, tmpy2);
+                                ppH2 = new Point(guideStartX, tmpy2);
                                 ppH3 = new Point(tmpx2, tmpy2);
-                                dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                dc.DrawLine(dashPen, ppH2, ppH3);
                                 ppY6 = new Point(tmpx2, tmpy2);
                                 ppY7 = new Point(tmpx2, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
                             }
 
                             // The same index-6 guard as in the other 6-point branch.
@@ -510,18 +507,18 @@ namespace IxbeZo
                                 tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 2] / fStopVLowVRangeMax));
 
                                 p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                                dc.DrawLine(blackPen, p3, p4);
+                                dc.DrawLine(yellowPen, p3, p4);
 
                                 if (m_i32Cnt == 5 && i == 2)
                                 {
                                     //从最后1个点往下画虚线到底部
                                     Point ppH2, ppH3, ppY10, ppY11;
-                                    ppH2 = new Point(tmpy1y2, tmpy0);
+                                    ppH2 = new Point(guideStartX, tmpy0);
                                     ppH3 = p4;
-                                    dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                    dc.DrawLine(dashPen, ppH2, ppH3);
                                     ppY10 = p4;
                                     ppY11 = new Point(tmpx0, (yLineHeight));
-                                    dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                                    dc.DrawLine(dashPen, ppY10, ppY11);
                                 }
                             }
                         }
@@ -553,38 +550,38 @@ namespace IxbeZo
                         }
 
                         if (i + 1 == 1)
-                            tmpy1y2 = tmpx2;
+                            guideStartX = tmpx2;
 
                         p2 = new Point(tmpx1, tmpy1);
                         p3 = new Point(tmpx2, tmpy2);
-                        dc.DrawLine(blackPen, p2, p3);//横线
+                        dc.DrawLine(yellowPen, p2, p3);//横线
 
                         Point ppY4, ppY5, ppY6, ppY7, ppH2, ppH3, ppY10, ppY11;
                         ppY4 = new Point(byXOffset, tmpy1);
                         ppY5 = p2;
                         // The horizontal guide is skipped for the start of the last pass (i == 4).
                         if (i != 4) //最后一个点下面不画虚线
-                            dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                            dc.DrawLine(dashPen, ppY4, ppY5);
 
                         ppY6 = p2;
                         ppY7 = new Point(tmpx1, (yLineHeight));
-                        dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                        dc.DrawLine(dashPen, ppY6, ppY7);
 
-                        ppH2 = new Point(tmpy1y2, tmpy2);
+                        ppH2 = new Point(guideStartX, tmpy2);
                         ppH3 = p3;
                         // Only the last pass (i == 4) draws the horizontal guide for its middle
-                        // point, starting at tmpy1y2.
+                        // point, starting at guideStartX.
                         if (i + 1 == 5)
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
 
                         ppY6 = p3;
                         ppY7 = new Point(tmpx2, (yLineHeight));
-                        dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                        dc.DrawLine(dashPen, ppY6, ppY7);
 
                         tmpx0 = (float)((xLineWidth - byXOffset) * (m_fTableCurveDuty[byIndex - (i + 2)] / fDutyMax) + byXOffset);
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 2)] / fStopVLowVRangeMax));
                         p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p3, p4);
+                        dc.DrawLine(yellowPen, p3, p4);
 
                         // Drops a guide from the final point, which here is table index 0.
                         if (m_i32Cnt == MAX_SPD_98EN_CNT7 && i + 2 == 6)
@@ -592,7 +589,7 @@ namespace IxbeZo
                             //从最后1个点往下画虚线到底部
                             ppY10 = p4;
                             ppY11 = new Point(tmpx0, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                            dc.DrawLine(dashPen, ppY10, ppY11);
                         }
 
                     }
@@ -605,11 +602,11 @@ namespace IxbeZo
                         tmpy2 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 1)] / fStopVLowVRangeMax));
 
                         if (i + 1 == 1)
-                            tmpy1y2 = tmpx2;
+                            guideStartX = tmpx2;
 
                         p2 = new Point(tmpx1, tmpy1);
                         p3 = new Point(tmpx2, tmpy2);
-                        dc.DrawLine(blackPen, p2, p3);//横线
+                        dc.DrawLine(yellowPen, p2, p3);//横线
 
                         Point ppY4, ppY5, ppY6, ppY7, ppH2, ppH3, ppY10, ppY11;
                         // The 5-point low-active curve draws guides for its first two points
@@ -618,19 +615,19 @@ namespace IxbeZo
                         {
                             ppY4 = new Point(byXOffset, tmpy1);
                             ppY5 = p2;
-                            dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                            dc.DrawLine(dashPen, ppY4, ppY5);
 
                             ppY6 = p2;
                             ppY7 = new Point(tmpx1, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
 
                             ppH2 = new Point(byXOffset, tmpy2);
                             ppH3 = p3;
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
 
                             ppY6 = p3;
                             ppY7 = new Point(tmpx2, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
                         }
 
                         // On pass 2 only the horizontal guide to the middle point (table index 1)
@@ -640,20 +637,20 @@ namespace IxbeZo
                         {
                             ppH2 = new Point(byXOffset, tmpy2);
                             ppH3 = p3;
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
                         }
 
                         tmpx0 = (float)((xLineWidth - byXOffset) * (m_fTableCurveDuty[byIndex - (i + 2)] / fDutyMax) + byXOffset);
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 2)] / fStopVLowVRangeMax));
 
                         p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p3, p4);
+                        dc.DrawLine(yellowPen, p3, p4);
 
                         // Every pass drops a vertical guide from its end point. On a 5-point curve
                         // those are table indices 2 and 0.
                         ppY10 = p4;
                         ppY11 = new Point(tmpx0, (yLineHeight));
-                        dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                        dc.DrawLine(dashPen, ppY10, ppY11);
                     }
                     else  //8215 PWM 低有效 没有超过98% 使能超过97%全力运行
                     {
@@ -680,31 +677,31 @@ namespace IxbeZo
                             }
 
                             if (i + 1 == 1)
-                                tmpy1y2 = tmpx2;
+                                guideStartX = tmpx2;
 
                             Point ppH1, ppY4, ppY5, ppY6, ppY7, ppH2, ppH3, ppY10, ppY11;
                             p2 = new Point(tmpx1, tmpy1);
                             p3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(blackPen, p2, p3);//横线
+                            dc.DrawLine(yellowPen, p2, p3);//横线
 
-                            // On the last pass the horizontal guide begins at tmpy1y2 instead of
+                            // On the last pass the horizontal guide begins at guideStartX instead of
                             // at the axis.
                             if (i != 4)
                                 ppH1 = new Point(byXOffset, tmpy1);
                             else
-                                ppH1 = new Point(tmpy1y2, tmpy1);
+                                ppH1 = new Point(guideStartX, tmpy1);
 
                             ppY4 = ppH1;
                             ppY5 = p2;
-                            dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                            dc.DrawLine(dashPen, ppY4, ppY5);
 
                             ppY6 = p2;
                             ppY7 = new Point(tmpx1, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
 
                             ppY6 = p3;
                             ppY7 = new Point(tmpx2, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
 
                             // With 6 points byIndex is 5. At i == 4, index byIndex - 6 would be
                             // -1, so the connecting segment must be skipped.
@@ -731,17 +728,17 @@ namespace IxbeZo
                                 }
 
                                 p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                                dc.DrawLine(blackPen, p3, p4);
+                                dc.DrawLine(yellowPen, p3, p4);
 
                                 if (m_i32Cnt == MAX_SPEED_CNT5 && i == 2)
                                 {
                                     //从最后1个点往下画虚线到底部
-                                    ppH2 = new Point(tmpy1y2, tmpy0);
+                                    ppH2 = new Point(guideStartX, tmpy0);
                                     ppH3 = p4;
-                                    dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                    dc.DrawLine(dashPen, ppH2, ppH3);
                                     ppY10 = p4;
                                     ppY11 = new Point(tmpx0, (yLineHeight));
-                                    dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                                    dc.DrawLine(dashPen, ppY10, ppY11);
                                 }
                             }
                         }
@@ -754,11 +751,11 @@ namespace IxbeZo
                             tmpy2 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 1)] / fStopVLowVRangeMax));
 
                             if (i + 1 == 1)
-                                tmpy1y2 = tmpx2;
+                                guideStartX = tmpx2;
 
                             p2 = new Point(tmpx1, tmpy1);
                             p3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(blackPen, p2, p3);//横线
+                            dc.DrawLine(yellowPen, p2, p3);//横线
 
                             Point ppH1, ppY5, ppY6, ppY7, ppH2, ppH3, ppY10, ppY11;
                             // The 6-point curve draws only the horizontal guide to its second
@@ -767,18 +764,18 @@ namespace IxbeZo
                             {
                                 ppH2 = new Point(byXOffset, tmpy2);
                                 ppH3 = p3;
-                                dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                dc.DrawLine(dashPen, ppH2, ppH3);
                             }
 
                             if (m_i32Cnt == MAX_SPEED_PWM_CNT6 && i == 4)
                             {
                                 ppH1 = new Point(byXOffset, tmpy1);
                                 ppY5 = p2;
-                                dc.DrawLine(dashYellowPen, ppH1, ppY5);
+                                dc.DrawLine(dashPen, ppH1, ppY5);
 
                                 ppY6 = p3;
                                 ppY7 = new Point(tmpx2, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
                             }
 
                             // The same -1 index guard as in the branch above.
@@ -792,17 +789,17 @@ namespace IxbeZo
                                 tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 2)] / fStopVLowVRangeMax));
 
                                 p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                                dc.DrawLine(blackPen, p3, p4);
+                                dc.DrawLine(yellowPen, p3, p4);
 
                                 if (m_i32Cnt == MAX_SPEED_CNT5 && i == 2)
                                 {
                                     //从最后1个点往下画虚线到底部
-                                    ppH2 = new Point(tmpy1y2, tmpy0);
+                                    ppH2 = new Point(guideStartX, tmpy0);
                                     ppH3 = p4;
-                                    dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                    dc.DrawLine(dashPen, ppH2, ppH3);
                                     ppY10 = p4;
                                     ppY11 = new Point(tmpx0, (yLineHeight));
-                                    dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                                    dc.DrawLine(dashPen, ppY10, ppY11);
                                 }
                             }
                         }
@@ -816,12 +813,12 @@ namespace IxbeZo
             // Draw the unit of speed.
             strLeft = "Speed(RPM)";
             textPoint = new Point(byXOffset + 3, 0);
-            strAxis(dc, strLeft, textPoint);
+            DrawLabel(dc, strLeft, textPoint);
 
             // Draw the unit of the X axis.
             strLeft = "Duty";
             textPoint = new Point(xLineWidth + 10, yLineHeight - 18);
-            strAxis(dc, strLeft, textPoint);
+            DrawLabel(dc, strLeft, textPoint);
 
             // Draw the max percentage of duty.   
             string strPercentageDuty = "";
@@ -833,7 +830,7 @@ namespace IxbeZo
                 strPercentageDuty = m_fTableCurveDuty[0].ToString() + "%";
 
             textPoint = new Point(xLineWidth - 15, yLineHeight);
-            strAxis(dc, strPercentageDuty, textPoint);
+            DrawLabel(dc, strPercentageDuty, textPoint);
 
             // Draw the min percentage of duty.   
             float tmpValue = 0;
@@ -841,12 +838,12 @@ namespace IxbeZo
             // 10.
             string strValue = tmpValue.ToString();
             textPoint = new Point((xLineWidth - byXOffset) * (tmpValue / fDutyMax) + byXOffset - 10, yLineHeight);
-            strAxis(dc, strValue, textPoint);
+            DrawLabel(dc, strValue, textPoint);
 
             //Draw the second duty
             strValue = m_fTableCurveDuty[1].ToString() + "%";
             textPoint = new Point((xLineWidth - byXOffset) * (m_fTableCurveDuty[1] / fDutyMax) + byXOffset - 10, yLineHeight);
-            strAxis(dc, strValue, textPoint);
+            DrawLabel(dc, strValue, textPoint);
 
             //Draw the min RPM
             strPercentageDuty = m_fTableCurvesRPM[1].ToString();
@@ -854,7 +851,7 @@ namespace IxbeZo
             if (strPercentageDuty.CompareTo("0") != 0)
             {
                 textPoint = new Point(10, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[1] / fStopVLowVRangeMax));
-                strAxis(dc, strPercentageDuty, textPoint);
+                DrawLabel(dc, strPercentageDuty, textPoint);
             }
 
 
@@ -870,7 +867,7 @@ namespace IxbeZo
             if (strPercentageDuty.CompareTo("0") != 0)
             {
                 textPoint = new Point(10, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[m_i32Cnt - 1] / fStopVLowVRangeMax));
-                strAxis(dc, strPercentageDuty, textPoint);
+                DrawLabel(dc, strPercentageDuty, textPoint);
             }
 
             // Labels breakpoints 2 through m_i32Cnt - 2. Entry 1 and the last entry are handled
@@ -897,14 +894,14 @@ namespace IxbeZo
                             tmpx1 = m_fTableCurveDuty[i];
                             strValue = tmpx1.ToString("0");
                         }
-                        strAxis(dc, strValue, textPoint);
+                        DrawLabel(dc, strValue, textPoint);
                     }
 
                     strPercentageDuty = m_fTableCurvesRPM[i].ToString();
                     if (strPercentageDuty.CompareTo("0") != 0)
                     {
                         textPoint = new Point(10, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[i] / fStopVLowVRangeMax));
-                        strAxis(dc, strPercentageDuty, textPoint);
+                        DrawLabel(dc, strPercentageDuty, textPoint);
                     }
                 }
             }
@@ -932,14 +929,14 @@ namespace IxbeZo
                             tmpx1 = m_fTableCurveDuty[i];
                             strValue = tmpx1.ToString("0") + "%";
                         }
-                        strAxis(dc, strValue, textPoint);
+                        DrawLabel(dc, strValue, textPoint);
                     }
 
                     strPercentageDuty = m_fTableCurvesRPM[i].ToString();
                     if (strPercentageDuty.CompareTo("0") != 0)
                     {
                         textPoint = new Point(10, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[i] / fStopVLowVRangeMax));
-                        strAxis(dc, strPercentageDuty, textPoint);
+                        DrawLabel(dc, strPercentageDuty, textPoint);
                     }
                 }
             }
@@ -955,7 +952,7 @@ namespace IxbeZo
                 // We can't simply DrawRectangle...as it will appear blurry with the aliasing
                 // So instead we push a guideline set for the drawing context
                 dc.PushGuidelineSet(new GuidelineSet(null, new double[] { p3.Y - DrawingConstants.HalfOfPenThickness, p3.Y + DrawingConstants.HalfOfPenThickness }));
-                dc.DrawLine(whitePen, p2, p3);
+                dc.DrawLine(invisiblePen, p2, p3);
                 dc.Pop();
                 p2.Offset(0, rectHeight);
                 p3.Offset(0, rectHeight);
@@ -986,36 +983,35 @@ namespace IxbeZo
             //第1条线从(byXOffset,yLineHeight)点到(xLineWidth,yLineHeight)横线条
             Point ppN1 = new Point(byXOffset, yLineHeight);
             Point ppN2 = new Point(xLineWidth, yLineHeight);
-            dc.DrawLine(blackPen, ppN1, ppN2); //横线          
+            dc.DrawLine(yellowPen, ppN1, ppN2); //横线          
 
             ppN1 = new Point(xLineWidth, yLineHeight);
             ppN2 = new Point(xLineWidth - 5, yLineHeight - 3);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             ppN1 = new Point(xLineWidth, yLineHeight);
             ppN2 = new Point(xLineWidth - 5, yLineHeight + 3);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
 
 
             ppN1 = new Point(byXOffset, yLineHeight);
             ppN2 = new Point(byXOffset, 0); //竖线
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             ppN1 = new Point(byXOffset, 0);
             ppN2 = new Point(byXOffset + 3, 5);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             ppN1 = new Point(byXOffset, 0);
             ppN2 = new Point(byXOffset - 3, 5);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             //开始画大于的虚线
             xLineWidth -= 40;  //本应该从40开始,但为了向右的箭头,从30开始,等箭头画完,再从40偏移10象素
             float tmpx0, tmpy0, tmpx1, tmpy1, tmpx2, tmpy2;
-            float tmpy1y2 = 0;
+            float guideStartX = 0;
             Point p2, p3, p4;
             Pen dashPen = new Pen(Brushes.LightGray, 1);
-            Pen dashYellowPen = dashPen;
             List<double> dashes = new List<double>();
             dashes.Add(3);
             dashes.Add(6);
-            dashYellowPen.DashStyle = new DashStyle(dashes, 2);
+            dashPen.DashStyle = new DashStyle(dashes, 2);
 
             int i = 0;
             // Active-high: the table is walked forward in pairs, exactly as in the speed curve.
@@ -1037,32 +1033,32 @@ namespace IxbeZo
                         }
 
                         if (i + 1 == 1)
-                            tmpy1y2 = tmpx2;
+                            guideStartX = tmpx2;
 
                         p2 = new Point(tmpx1, tmpy1);
                         p3 = new Point(tmpx2, tmpy2);
-                        dc.DrawLine(blackPen, p2, p3);//横线
+                        dc.DrawLine(yellowPen, p2, p3);//横线
 
                         if (m_i32Cnt == MAX_SPD_98EN_CNT7 && i == 4)
                         {
                             Point ppY4, ppY5, ppY6, ppY7, ppH2, ppH3;
                             ppY4 = new Point(byXOffset, tmpy1);
                             ppY5 = new Point(tmpx1, tmpy1);
-                            dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                            dc.DrawLine(dashPen, ppY4, ppY5);
 
-                            ppH2 = new Point(tmpy1y2, tmpy2);
+                            ppH2 = new Point(guideStartX, tmpy2);
                             ppH3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
 
                             ppY6 = new Point(tmpx2, tmpy2);
                             ppY7 = new Point(tmpx2, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
                         }
 
                         tmpx0 = (float)((xLineWidth - byXOffset) * (m_fTableCurveDuty[i + 2] / fDutyMax) + byXOffset);
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 2] / fStopVLowVRangeMax));
                         p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p3, p4);
+                        dc.DrawLine(yellowPen, p3, p4);
 
                         if (m_i32Cnt == MAX_SPD_98EN_CNT7 && i + 2 == 6)
                         {
@@ -1070,7 +1066,7 @@ namespace IxbeZo
                             Point ppY10, ppY11;
                             ppY10 = p4;
                             ppY11 = new Point(tmpx0, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                            dc.DrawLine(dashPen, ppY10, ppY11);
                         }
 
                     }
@@ -1083,43 +1079,43 @@ namespace IxbeZo
                         tmpy2 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 1] / fStopVLowVRangeMax));
 
                         if (i + 1 == 1)
-                            tmpy1y2 = tmpx2;
+                            guideStartX = tmpx2;
 
                         p2 = new Point(tmpx1, tmpy1);
                         p3 = new Point(tmpx2, tmpy2);
-                        dc.DrawLine(blackPen, p2, p3);//横线
+                        dc.DrawLine(yellowPen, p2, p3);//横线
                         if (m_i32Cnt == MAX_SPEED_CNT5 && i == 2)
                         {
                             Point ppY6, ppY7, ppY8, ppY9, ppY12, ppY13;
                             ppY8 = new Point(byXOffset, tmpy1);
                             ppY9 = new Point(tmpx1, tmpy1);
-                            dc.DrawLine(dashYellowPen, ppY8, ppY9);
+                            dc.DrawLine(dashPen, ppY8, ppY9);
 
                             ppY12 = new Point(tmpx1, tmpy1);
                             ppY13 = new Point(tmpx1, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY12, ppY13);
+                            dc.DrawLine(dashPen, ppY12, ppY13);
 
                             ppY6 = new Point(tmpx2, tmpy2);
                             ppY7 = new Point(tmpx2, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
                         }
 
                         tmpx0 = (float)((xLineWidth - byXOffset) * (m_fTableCurveDuty[i + 2] / fDutyMax) + byXOffset);
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 2] / fStopVLowVRangeMax));
 
                         p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p3, p4);
+                        dc.DrawLine(yellowPen, p3, p4);
 
                         if (m_i32Cnt == MAX_SPEED_CNT5 && i + 2 == 4)
                         {
                             //从最后1个点往下画虚线到底部
                             Point ppH2, ppH3, ppY10, ppY11;
-                            ppH2 = new Point(tmpy1y2, tmpy0);
+                            ppH2 = new Point(guideStartX, tmpy0);
                             ppH3 = p4;
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
                             ppY10 = p4;
                             ppY11 = new Point(tmpx0, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                            dc.DrawLine(dashPen, ppY10, ppY11);
                         }
                     }
                     else  //8215 PWM 高有效 没有超过98% 使能超过97%全力运行
@@ -1145,33 +1141,33 @@ namespace IxbeZo
                             }
 
                             if (i + 1 == 1)
-                                tmpy1y2 = tmpx2;
+                                guideStartX = tmpx2;
 
                             p2 = new Point(tmpx1, tmpy1);
                             p3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(blackPen, p2, p3);//横线
+                            dc.DrawLine(yellowPen, p2, p3);//横线
 
                             // Pass i == 2 starts its horizontal guide at the axis; pass 4 starts
-                            // it at tmpy1y2.
+                            // it at guideStartX.
                             if (m_i32Cnt == 6 && i != 0)
                             {
                                 Point ppH1, ppY4, ppY5, ppY6, ppY7;
                                 if (i == 2)
                                     ppH1 = new Point(byXOffset, tmpy1);
                                 else
-                                    ppH1 = new Point(tmpy1y2, tmpy1);
+                                    ppH1 = new Point(guideStartX, tmpy1);
 
                                 ppY4 = ppH1;
                                 ppY5 = p2;
-                                dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                                dc.DrawLine(dashPen, ppY4, ppY5);
 
                                 ppY6 = p2;
                                 ppY7 = new Point(tmpx1, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
 
                                 ppY6 = p3;
                                 ppY7 = new Point(tmpx2, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
                             }
 
                             // With 6 points, i == 4 would read index 6, which is beyond the curve,
@@ -1197,18 +1193,18 @@ namespace IxbeZo
                                 }
 
                                 p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                                dc.DrawLine(blackPen, p3, p4);
+                                dc.DrawLine(yellowPen, p3, p4);
 
                                 if (m_i32Cnt == 5 && i == 2)
                                 {
                                     //从最后1个点往下画虚线到底部
                                     Point ppH2, ppH3, ppY10, ppY11;
-                                    ppH2 = new Point(tmpy1y2, tmpy0);
+                                    ppH2 = new Point(guideStartX, tmpy0);
                                     ppH3 = p4;
-                                    dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                    dc.DrawLine(dashPen, ppH2, ppH3);
                                     ppY10 = p4;
                                     ppY11 = new Point(tmpx0, (yLineHeight));
-                                    dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                                    dc.DrawLine(dashPen, ppY10, ppY11);
                                 }
                             }
                         }
@@ -1221,28 +1217,28 @@ namespace IxbeZo
                             tmpy2 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 1] / fStopVLowVRangeMax));
 
                             if (i + 1 == 1)
-                                tmpy1y2 = tmpx2;
+                                guideStartX = tmpx2;
 
                             p2 = new Point(tmpx1, tmpy1);
                             p3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(blackPen, p2, p3);//横线
+                            dc.DrawLine(yellowPen, p2, p3);//横线
                             if (m_i32Cnt == 6 && i == 4)//PWM 8215_6使能PWM禁能情况
                             {
                                 Point ppY4, ppY5, ppY6, ppY7, ppH2, ppH3;
                                 ppY4 = new Point(byXOffset, tmpy1);
                                 ppY5 = new Point(tmpx1, tmpy1);
-                                dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                                dc.DrawLine(dashPen, ppY4, ppY5);
 
                                 ppY6 = new Point(tmpx1, tmpy1);
                                 ppY7 = new Point(tmpx1, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
 
-                                ppH2 = new Point(tmpy1y2, tmpy2);
+                                ppH2 = new Point(guideStartX, tmpy2);
                                 ppH3 = new Point(tmpx2, tmpy2);
-                                dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                dc.DrawLine(dashPen, ppH2, ppH3);
                                 ppY6 = new Point(tmpx2, tmpy2);
                                 ppY7 = new Point(tmpx2, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
                             }
 
                             if (m_i32Cnt == 6 && i == m_i32Cnt - 2) //最后两个点特殊处理
@@ -1255,18 +1251,18 @@ namespace IxbeZo
                                 tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 2] / fStopVLowVRangeMax));
 
                                 p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                                dc.DrawLine(blackPen, p3, p4);
+                                dc.DrawLine(yellowPen, p3, p4);
 
                                 if (m_i32Cnt == 5 && i == 2)
                                 {
                                     //从最后1个点往下画虚线到底部
                                     Point ppH2, ppH3, ppY10, ppY11;
-                                    ppH2 = new Point(tmpy1y2, tmpy0);
+                                    ppH2 = new Point(guideStartX, tmpy0);
                                     ppH3 = p4;
-                                    dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                    dc.DrawLine(dashPen, ppH2, ppH3);
                                     ppY10 = p4;
                                     ppY11 = new Point(tmpx0, (yLineHeight));
-                                    dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                                    dc.DrawLine(dashPen, ppY10, ppY11);
                                 }
                             }
                         }
@@ -1294,42 +1290,42 @@ namespace IxbeZo
                         }
 
                         if (i + 1 == 1)
-                            tmpy1y2 = tmpx2;
+                            guideStartX = tmpx2;
 
                         p2 = new Point(tmpx1, tmpy1);
                         p3 = new Point(tmpx2, tmpy2);
-                        dc.DrawLine(blackPen, p2, p3);//横线
+                        dc.DrawLine(yellowPen, p2, p3);//横线
 
                         Point ppY4, ppY5, ppY6, ppY7, ppH2, ppH3, ppY10, ppY11;
                         ppY4 = new Point(byXOffset, tmpy1);
                         ppY5 = p2;
                         if (i != 4) //最后一个点下面不画虚线
-                            dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                            dc.DrawLine(dashPen, ppY4, ppY5);
 
                         ppY6 = p2;
                         ppY7 = new Point(tmpx1, (yLineHeight));
-                        dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                        dc.DrawLine(dashPen, ppY6, ppY7);
 
-                        ppH2 = new Point(tmpy1y2, tmpy2);
+                        ppH2 = new Point(guideStartX, tmpy2);
                         ppH3 = p3;
                         if (i + 1 == 5)
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
 
                         ppY6 = p3;
                         ppY7 = new Point(tmpx2, (yLineHeight));
-                        dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                        dc.DrawLine(dashPen, ppY6, ppY7);
 
                         tmpx0 = (float)((xLineWidth - byXOffset) * (m_fTableCurveDuty[byIndex - (i + 2)] / fDutyMax) + byXOffset);
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 2)] / fStopVLowVRangeMax));
                         p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p3, p4);
+                        dc.DrawLine(yellowPen, p3, p4);
 
                         if (m_i32Cnt == MAX_SPD_98EN_CNT7 && i + 2 == 6)
                         {
                             //从最后1个点往下画虚线到底部
                             ppY10 = p4;
                             ppY11 = new Point(tmpx0, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                            dc.DrawLine(dashPen, ppY10, ppY11);
                         }
 
                     }
@@ -1342,48 +1338,48 @@ namespace IxbeZo
                         tmpy2 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 1)] / fStopVLowVRangeMax));
 
                         if (i + 1 == 1)
-                            tmpy1y2 = tmpx2;
+                            guideStartX = tmpx2;
 
                         p2 = new Point(tmpx1, tmpy1);
                         p3 = new Point(tmpx2, tmpy2);
-                        dc.DrawLine(blackPen, p2, p3);//横线
+                        dc.DrawLine(yellowPen, p2, p3);//横线
 
                         Point ppY4, ppY5, ppY6, ppY7, ppH2, ppH3, ppY10, ppY11;
                         if (m_i32Cnt == MAX_SPEED_CNT5 && i == 0)
                         {
                             ppY4 = new Point(byXOffset, tmpy1);
                             ppY5 = p2;
-                            dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                            dc.DrawLine(dashPen, ppY4, ppY5);
 
                             ppY6 = p2;
                             ppY7 = new Point(tmpx1, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
 
                             ppH2 = new Point(byXOffset, tmpy2);
                             ppH3 = p3;
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
 
                             ppY6 = p3;
                             ppY7 = new Point(tmpx2, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
                         }
 
                         if (m_i32Cnt == MAX_SPEED_CNT5 && i == 2)
                         {
                             ppH2 = new Point(byXOffset, tmpy2);
                             ppH3 = p3;
-                            dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                            dc.DrawLine(dashPen, ppH2, ppH3);
                         }
 
                         tmpx0 = (float)((xLineWidth - byXOffset) * (m_fTableCurveDuty[byIndex - (i + 2)] / fDutyMax) + byXOffset);
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 2)] / fStopVLowVRangeMax));
 
                         p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p3, p4);
+                        dc.DrawLine(yellowPen, p3, p4);
 
                         ppY10 = p4;
                         ppY11 = new Point(tmpx0, (yLineHeight));
-                        dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                        dc.DrawLine(dashPen, ppY10, ppY11);
                     }
                     else  //8215 PWM 低有效 没有超过98% 使能超过97%全力运行
                     {
@@ -1408,29 +1404,29 @@ namespace IxbeZo
                             }
 
                             if (i + 1 == 1)
-                                tmpy1y2 = tmpx2;
+                                guideStartX = tmpx2;
 
                             Point ppH1, ppY4, ppY5, ppY6, ppY7, ppH2, ppH3, ppY10, ppY11;
                             p2 = new Point(tmpx1, tmpy1);
                             p3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(blackPen, p2, p3);//横线
+                            dc.DrawLine(yellowPen, p2, p3);//横线
 
                             if (i != 4)
                                 ppH1 = new Point(byXOffset, tmpy1);
                             else
-                                ppH1 = new Point(tmpy1y2, tmpy1);
+                                ppH1 = new Point(guideStartX, tmpy1);
 
                             ppY4 = ppH1;
                             ppY5 = p2;
-                            dc.DrawLine(dashYellowPen, ppY4, ppY5);
+                            dc.DrawLine(dashPen, ppY4, ppY5);
 
                             ppY6 = p2;
                             ppY7 = new Point(tmpx1, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
 
                             ppY6 = p3;
                             ppY7 = new Point(tmpx2, (yLineHeight));
-                            dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                            dc.DrawLine(dashPen, ppY6, ppY7);
 
                             // At i == 4 with 6 points, byIndex - 6 would be -1, so the segment is
                             // skipped.
@@ -1455,17 +1451,17 @@ namespace IxbeZo
                                 }
 
                                 p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                                dc.DrawLine(blackPen, p3, p4);
+                                dc.DrawLine(yellowPen, p3, p4);
 
                                 if (m_i32Cnt == MAX_SPEED_CNT5 && i == 2)
                                 {
                                     //从最后1个点往下画虚线到底部
-                                    ppH2 = new Point(tmpy1y2, tmpy0);
+                                    ppH2 = new Point(guideStartX, tmpy0);
                                     ppH3 = p4;
-                                    dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                    dc.DrawLine(dashPen, ppH2, ppH3);
                                     ppY10 = p4;
                                     ppY11 = new Point(tmpx0, (yLineHeight));
-                                    dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                                    dc.DrawLine(dashPen, ppY10, ppY11);
                                 }
                             }
                         }
@@ -1478,29 +1474,29 @@ namespace IxbeZo
                             tmpy2 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 1)] / fStopVLowVRangeMax));
 
                             if (i + 1 == 1)
-                                tmpy1y2 = tmpx2;
+                                guideStartX = tmpx2;
 
                             p2 = new Point(tmpx1, tmpy1);
                             p3 = new Point(tmpx2, tmpy2);
-                            dc.DrawLine(blackPen, p2, p3);//横线
+                            dc.DrawLine(yellowPen, p2, p3);//横线
 
                             Point ppH1, ppY5, ppY6, ppY7, ppH2, ppH3, ppY10, ppY11;
                             if (m_i32Cnt == MAX_SPEED_PWM_CNT6 && i == 0)
                             {
                                 ppH2 = new Point(byXOffset, tmpy2);
                                 ppH3 = p3;
-                                dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                dc.DrawLine(dashPen, ppH2, ppH3);
                             }
 
                             if (m_i32Cnt == MAX_SPEED_PWM_CNT6 && i == 4)
                             {
                                 ppH1 = new Point(byXOffset, tmpy1);
                                 ppY5 = p2;
-                                dc.DrawLine(dashYellowPen, ppH1, ppY5);
+                                dc.DrawLine(dashPen, ppH1, ppY5);
 
                                 ppY6 = p3;
                                 ppY7 = new Point(tmpx2, (yLineHeight));
-                                dc.DrawLine(dashYellowPen, ppY6, ppY7);
+                                dc.DrawLine(dashPen, ppY6, ppY7);
                             }
 
                             if (m_i32Cnt == MAX_SPEED_PWM_CNT6 && i == m_i32Cnt - 2) //最后两个点特殊处理
@@ -1513,17 +1509,17 @@ namespace IxbeZo
                                 tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 2)] / fStopVLowVRangeMax));
 
                                 p4 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                                dc.DrawLine(blackPen, p3, p4);
+                                dc.DrawLine(yellowPen, p3, p4);
 
                                 if (m_i32Cnt == MAX_SPEED_CNT5 && i == 2)
                                 {
                                     //从最后1个点往下画虚线到底部
-                                    ppH2 = new Point(tmpy1y2, tmpy0);
+                                    ppH2 = new Point(guideStartX, tmpy0);
                                     ppH3 = p4;
-                                    dc.DrawLine(dashYellowPen, ppH2, ppH3);
+                                    dc.DrawLine(dashPen, ppH2, ppH3);
                                     ppY10 = p4;
                                     ppY11 = new Point(tmpx0, (yLineHeight));
-                                    dc.DrawLine(dashYellowPen, ppY10, ppY11);
+                                    dc.DrawLine(dashPen, ppY10, ppY11);
                                 }
                             }
                         }
@@ -1538,12 +1534,12 @@ namespace IxbeZo
             // Draw the unit of current.
             strLeft = "Current(A)";
             textPoint = new Point(byXOffset + 3, 0);
-            strAxis(dc, strLeft, textPoint);
+            DrawLabel(dc, strLeft, textPoint);
 
             // Draw the unit of the X axis.
             strLeft = "Duty";
             textPoint = new Point(xLineWidth + 10, yLineHeight - 18);
-            strAxis(dc, strLeft, textPoint);
+            DrawLabel(dc, strLeft, textPoint);
 
             // Draw the max percentage of duty.   
             string strPercentageDuty = "100%";
@@ -1553,18 +1549,18 @@ namespace IxbeZo
                 strPercentageDuty = m_fTableCurveDuty[0].ToString() + "%";
 
             textPoint = new Point(xLineWidth - 15, yLineHeight);
-            strAxis(dc, strPercentageDuty, textPoint);
+            DrawLabel(dc, strPercentageDuty, textPoint);
 
             // Draw the min percentage of duty.   
             float tmpValue = 0;
             string strValue = tmpValue.ToString();
             textPoint = new Point((xLineWidth - byXOffset) * (tmpValue / fDutyMax) + byXOffset - 10, yLineHeight);
-            strAxis(dc, strValue, textPoint);
+            DrawLabel(dc, strValue, textPoint);
 
             //Draw the second duty
             strValue = m_fTableCurveDuty[1].ToString() + "%";
             textPoint = new Point((xLineWidth - byXOffset) * (m_fTableCurveDuty[1] / fDutyMax) + byXOffset - 10, yLineHeight);
-            strAxis(dc, strValue, textPoint);
+            DrawLabel(dc, strValue, textPoint);
 
             //Draw the min current
             strPercentageDuty = m_fTableCurvesRPM[1].ToString("0.000");
@@ -1572,7 +1568,7 @@ namespace IxbeZo
             if (strPercentageDuty.CompareTo("0.000") != 0)
             {
                 textPoint = new Point(6, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[1] / fStopVLowVRangeMax));
-                strAxis(dc, strPercentageDuty, textPoint);
+                DrawLabel(dc, strPercentageDuty, textPoint);
             }
 
             //Draw the max Current
@@ -1587,7 +1583,7 @@ namespace IxbeZo
             if (strPercentageDuty.CompareTo("0.000") != 0)
             {
                 textPoint = new Point(6, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[m_i32Cnt - 1] / fStopVLowVRangeMax));
-                strAxis(dc, strPercentageDuty, textPoint);
+                DrawLabel(dc, strPercentageDuty, textPoint);
             }
 
             if (m_byPwmRevDis == 0)
@@ -1609,14 +1605,14 @@ namespace IxbeZo
                             tmpx1 = m_fTableCurveDuty[i];
                             strValue = tmpx1.ToString("0");
                         }
-                        strAxis(dc, strValue, textPoint);
+                        DrawLabel(dc, strValue, textPoint);
                     }
 
                     strPercentageDuty = m_fTableCurvesRPM[i].ToString("0.000");
                     if (strPercentageDuty.CompareTo("0.000") != 0)
                     {
                         textPoint = new Point(6, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[i] / fStopVLowVRangeMax));
-                        strAxis(dc, strPercentageDuty, textPoint);
+                        DrawLabel(dc, strPercentageDuty, textPoint);
                     }
                 }
             }
@@ -1641,14 +1637,14 @@ namespace IxbeZo
                             tmpx1 = m_fTableCurveDuty[i];
                             strValue = tmpx1.ToString("0") + "%";
                         }
-                        strAxis(dc, strValue, textPoint);
+                        DrawLabel(dc, strValue, textPoint);
                     }
 
                     strPercentageDuty = m_fTableCurvesRPM[i].ToString("0.000");
                     if (strPercentageDuty.CompareTo("0.000") != 0)
                     {
                         textPoint = new Point(6, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[i] / fStopVLowVRangeMax));
-                        strAxis(dc, strPercentageDuty, textPoint);
+                        DrawLabel(dc, strPercentageDuty, textPoint);
                     }
                 }
             }
@@ -1662,7 +1658,7 @@ namespace IxbeZo
                 // We can't simply DrawRectangle...as it will appear blurry with the aliasing
                 // So instead we push a guideline set for the drawing context
                 dc.PushGuidelineSet(new GuidelineSet(null, new double[] { p3.Y - DrawingConstants.HalfOfPenThickness, p3.Y + DrawingConstants.HalfOfPenThickness }));
-                dc.DrawLine(whitePen, p2, p3);
+                dc.DrawLine(invisiblePen, p2, p3);
                 dc.Pop();
                 p2.Offset(0, rectHeight);
                 p3.Offset(0, rectHeight);
@@ -1691,35 +1687,34 @@ namespace IxbeZo
             //第1条线从(byXOffset,yLineHeight)点到(xLineWidth,yLineHeight)横线条
             Point ppN1 = new Point(byXOffset, yLineHeight);
             Point ppN2 = new Point(xLineWidth, yLineHeight);
-            dc.DrawLine(blackPen, ppN1, ppN2); //横线          
+            dc.DrawLine(yellowPen, ppN1, ppN2); //横线          
 
             ppN1 = new Point(xLineWidth, yLineHeight);
             ppN2 = new Point(xLineWidth - 5, yLineHeight - 3);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             ppN1 = new Point(xLineWidth, yLineHeight);
             ppN2 = new Point(xLineWidth - 5, yLineHeight + 3);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
 
 
             ppN1 = new Point(byXOffset, yLineHeight);
             ppN2 = new Point(byXOffset, 0); //竖线
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             ppN1 = new Point(byXOffset, 0);
             ppN2 = new Point(byXOffset + 3, 5);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             ppN1 = new Point(byXOffset, 0);
             ppN2 = new Point(byXOffset - 3, 5);
-            dc.DrawLine(blackPen, ppN1, ppN2);
+            dc.DrawLine(yellowPen, ppN1, ppN2);
             //开始画大于的虚线
             xLineWidth -= 40;  //本应该从40开始,但为了向右的箭头,从30开始,等箭头画完,再从40偏移10象素
             float tmpx0, tmpy0, tmpx1, tmpy1, tmpx2, tmpy2;
             Point p0, p1, p2, p3, p4;
             Pen dashPen = new Pen(Brushes.LightGray, 1);
-            Pen dashYellowPen = dashPen;
             List<double> dashes = new List<double>();
             dashes.Add(3);
             dashes.Add(6);
-            dashYellowPen.DashStyle = new DashStyle(dashes, 2);
+            dashPen.DashStyle = new DashStyle(dashes, 2);
 
             int i = 0;
             if (m_byPwmRevDis == 0)
@@ -1741,23 +1736,23 @@ namespace IxbeZo
 
                     p1 = new Point(tmpx1, tmpy1);
                     p2 = new Point(tmpx2, tmpy2);
-                    dc.DrawLine(blackPen, p1, p2);//横线
+                    dc.DrawLine(yellowPen, p1, p2);//横线
 
                     p0 = new Point(byXOffset, tmpy1);
                     p3 = p1;
-                    dc.DrawLine(dashYellowPen, p0, p3);
+                    dc.DrawLine(dashPen, p0, p3);
 
                     p3 = p1;
                     p4 = new Point(tmpx1, (yLineHeight));
-                    dc.DrawLine(dashYellowPen, p3, p4);
+                    dc.DrawLine(dashPen, p3, p4);
 
                     p3 = new Point(byXOffset, tmpy2);
                     p4 = p2;
-                    dc.DrawLine(dashYellowPen, p3, p4);
+                    dc.DrawLine(dashPen, p3, p4);
 
                     p3 = p2;
                     p4 = new Point(tmpx2, (yLineHeight));
-                    dc.DrawLine(dashYellowPen, p3, p4);
+                    dc.DrawLine(dashPen, p3, p4);
 
                     // With 5 points the passes are i = 0 and 2, so this test is always true. With
                     // 6 points it stops the read of index 6 on pass 4.
@@ -1770,13 +1765,13 @@ namespace IxbeZo
                         }
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[i + 2] / fStopVLowVRangeMax));
                         p3 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p2, p3);
+                        dc.DrawLine(yellowPen, p2, p3);
 
                         p4 = new Point(byXOffset, tmpy0);
-                        dc.DrawLine(dashYellowPen, p4, p3);
+                        dc.DrawLine(dashPen, p4, p3);
 
                         p4 = new Point(tmpx0, (yLineHeight));
-                        dc.DrawLine(dashYellowPen, p3, p4);
+                        dc.DrawLine(dashPen, p3, p4);
                     }
                 }
             }
@@ -1799,23 +1794,23 @@ namespace IxbeZo
 
                     p1 = new Point(tmpx1, tmpy1);
                     p2 = new Point(tmpx2, tmpy2);
-                    dc.DrawLine(blackPen, p1, p2);//横线
+                    dc.DrawLine(yellowPen, p1, p2);//横线
 
                     p0 = new Point(byXOffset, tmpy1);
                     p3 = p1;
-                    dc.DrawLine(dashYellowPen, p0, p3);
+                    dc.DrawLine(dashPen, p0, p3);
 
                     p3 = p1;
                     p4 = new Point(tmpx1, (yLineHeight));
-                    dc.DrawLine(dashYellowPen, p3, p4);
+                    dc.DrawLine(dashPen, p3, p4);
 
                     p3 = new Point(byXOffset, tmpy2);
                     p4 = p2;
-                    dc.DrawLine(dashYellowPen, p3, p4);
+                    dc.DrawLine(dashPen, p3, p4);
 
                     p3 = p2;
                     p4 = new Point(tmpx2, (yLineHeight));
-                    dc.DrawLine(dashYellowPen, p3, p4);
+                    dc.DrawLine(dashPen, p3, p4);
 
                     // With 6 points, this guard is what keeps byIndex - (i + 2) from reaching -1
                     // on pass 4.
@@ -1828,13 +1823,13 @@ namespace IxbeZo
                         }
                         tmpy0 = (float)(yLineHeight - yLineHeight * (m_fTableCurvesRPM[byIndex - (i + 2)] / fStopVLowVRangeMax));
                         p3 = new Point(tmpx0, tmpy0);  //前两个点连接线
-                        dc.DrawLine(blackPen, p2, p3);
+                        dc.DrawLine(yellowPen, p2, p3);
 
                         p4 = new Point(byXOffset, tmpy0);
-                        dc.DrawLine(dashYellowPen, p4, p3);
+                        dc.DrawLine(dashPen, p4, p3);
 
                         p4 = new Point(tmpx0, (yLineHeight));
-                        dc.DrawLine(dashYellowPen, p3, p4);
+                        dc.DrawLine(dashPen, p3, p4);
                     }
                 }
             }
@@ -1844,12 +1839,12 @@ namespace IxbeZo
             // Draw the unit of the output duty.
             strLeft = "OutDuty(%)";
             textPoint = new Point(byXOffset + 3, 0);
-            strAxis(dc, strLeft, textPoint);
+            DrawLabel(dc, strLeft, textPoint);
 
             // Draw the unit of the X axis.
             strLeft = "Duty";
             textPoint = new Point(xLineWidth + 10, yLineHeight - 18);
-            strAxis(dc, strLeft, textPoint);
+            DrawLabel(dc, strLeft, textPoint);
 
             // Draw the max percentage of duty.
             string strPercentageDuty = "100%";
@@ -1857,23 +1852,23 @@ namespace IxbeZo
             if (m_byPwmRevDis == 0)
                 strPercentageDuty = m_fTableCurveDuty[m_i32Cnt - 1].ToString() + "%";
             textPoint = new Point(xLineWidth - 15, yLineHeight);
-            strAxis(dc, strPercentageDuty, textPoint);
+            DrawLabel(dc, strPercentageDuty, textPoint);
 
             // Draw the min percentage of duty.   
             float tmpValue = 0;
             string strValue = tmpValue.ToString();
             textPoint = new Point((xLineWidth - byXOffset) * (tmpValue / fDutyMax) + byXOffset - 10, yLineHeight);
-            strAxis(dc, strValue, textPoint);
+            DrawLabel(dc, strValue, textPoint);
 
             // The label for entry 1 is drawn here, which is why the loops below skip i == 1.
             strValue = m_fTableCurveDuty[1].ToString() + "%";
             textPoint = new Point((xLineWidth - byXOffset) * (m_fTableCurveDuty[1] / fDutyMax) + byXOffset - 10, yLineHeight);
-            strAxis(dc, strValue, textPoint);
+            DrawLabel(dc, strValue, textPoint);
 
             //Draw_1 the min percentage duty
             string minDuty = m_fTableCurvesRPM[1].ToString();
             textPoint = new Point(10, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[1] / fStopVLowVRangeMax));
-            strAxis(dc, minDuty, textPoint);
+            DrawLabel(dc, minDuty, textPoint);
 
             //Draw_in max percentage duty
             string strPercentageDuty_in;
@@ -1883,7 +1878,7 @@ namespace IxbeZo
             else
                 strPercentageDuty_in = m_fTableCurvesRPM[m_i32Cnt - 1].ToString("0.000");
             textPoint = new Point(10, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[m_i32Cnt - 1] / fStopVLowVRangeMax));
-            strAxis(dc, strPercentageDuty_in, textPoint);
+            DrawLabel(dc, strPercentageDuty_in, textPoint);
 
 
             if (m_byPwmRevDis == 0)
@@ -1911,7 +1906,7 @@ namespace IxbeZo
                             strValue = tmpx1.ToString("0");
                         }
 
-                        strAxis(dc, strValue, textPoint);
+                        DrawLabel(dc, strValue, textPoint);
                     }
 
                     string szPercentages_2 = m_fTableCurvesRPM[i].ToString("0.000");
@@ -1922,7 +1917,7 @@ namespace IxbeZo
                     if (m_fTableCurvesRPM[i] != 0)
                     {
                         textPoint = new Point(10, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[i] / fStopVLowVRangeMax));
-                        strAxis(dc, szPercentages_2, textPoint);
+                        DrawLabel(dc, szPercentages_2, textPoint);
                     }
                 }
             }
@@ -1951,7 +1946,7 @@ namespace IxbeZo
                             strValue = tmpx1.ToString("0") + "%";
                         }
 
-                        strAxis(dc, strValue, textPoint);
+                        DrawLabel(dc, strValue, textPoint);
                     }
 
                     string szPercentages_2 = m_fTableCurvesRPM[i].ToString("0.000");
@@ -1962,7 +1957,7 @@ namespace IxbeZo
                     if (m_fTableCurvesRPM[i] != 0)
                     {
                         textPoint = new Point(10, yLineHeight - 8 - yLineHeight * (m_fTableCurvesRPM[i] / fStopVLowVRangeMax));
-                        strAxis(dc, szPercentages_2, textPoint);
+                        DrawLabel(dc, szPercentages_2, textPoint);
                     }
                 }
             }
@@ -1975,7 +1970,7 @@ namespace IxbeZo
                 // We can't simply DrawRectangle...as it will appear blurry with the aliasing
                 // So instead we push a guideline set for the drawing context
                 dc.PushGuidelineSet(new GuidelineSet(null, new double[] { p2.Y - DrawingConstants.HalfOfPenThickness, p2.Y + DrawingConstants.HalfOfPenThickness }));
-                dc.DrawLine(whitePen, p1, p2);
+                dc.DrawLine(invisiblePen, p1, p2);
                 dc.Pop();
                 p1.Offset(0, rectHeight);
                 p2.Offset(0, rectHeight);
