@@ -3,7 +3,7 @@ namespace IxbeZo
     /// <summary>
     /// 控制模式：0开环，1电流（曲线按电流显示）
     /// </summary>
-    enum EnmSCTRLMODE { CTRLOPEN = 0, CTRLSPEED = 1 };
+    enum EnmSCTRLMODE { CTRLOPEN = 0, CTRLCURRENT = 1 };
 
     /// <summary>
     /// 曲线表的槽位0~6；ENUMCURVEEN144为byCurveEnSpd的取值

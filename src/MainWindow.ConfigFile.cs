@@ -7,13 +7,13 @@ namespace IxbeZo
         #region 属性
 
         /// <summary>
-        /// Wrapper over the field ep; every load and save in this file goes through it, so
-        /// replacing ep changes which parser both directions use.
+        /// Wrapper over the field m_fileScriptParser; every load and save in this file goes
+        /// through it, so replacing m_fileScriptParser changes which parser both directions use.
         /// </summary>
         private FileScriptParser commonConfigSetting
         {
-            set { ep = value; }
-            get { return ep; }
+            set { m_fileScriptParser = value; }
+            get { return m_fileScriptParser; }
         }
 
         #endregion

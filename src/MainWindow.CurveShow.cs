@@ -127,7 +127,7 @@ namespace IxbeZo
                 oDrawCW.fStopSminDutyHyster = 1 * 12;
                 oDrawCW.fStopVLowVRangeMax = 110;
             }
-            else if (byControlMode == (byte)EnmSCTRLMODE.CTRLSPEED)
+            else if (byControlMode == (byte)EnmSCTRLMODE.CTRLCURRENT)
             {
                 // In current mode, the curve holds fMaxCurrent from duty 0 up to xON0. It then
                 // steps vertically at xON0 because two points share that duty.

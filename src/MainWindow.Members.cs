@@ -13,7 +13,7 @@ namespace IxbeZo
     {
         #region 成员
 
-        FileScriptParser ep = new FileScriptParser();
+        FileScriptParser m_fileScriptParser = new FileScriptParser();
         S_MotorParamCfg m_sMotorParamCfg = new S_MotorParamCfg();
 
         DllDebuggerAPI.S_PreReg sPreReg = NewPreReg();

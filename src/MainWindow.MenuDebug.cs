@@ -707,8 +707,8 @@ namespace IxbeZo
 
         private bool WriteArrayToTxt(S_PreReg sPregParm, string path)
         {
-            UInt32 m_nReg = 0;
-            UInt32 m_nVal = 0;
+            UInt32 nReg = 0;
+            UInt32 nVal = 0;
             string str;
             string str1;
             string strRef = "";
@@ -724,8 +724,8 @@ namespace IxbeZo
 
             try
             {
-                m_nReg = 0;
-                m_nVal = 0;
+                nReg = 0;
+                nVal = 0;
                 str = "";
                 str1 = "";
                 strRef = "";
@@ -742,14 +742,14 @@ namespace IxbeZo
                 }
                 for (n = 0; n < sPregParm.byRegisterNum; n++)
                 {
-                    m_nReg = sPregParm.adwRegAdd[n];
-                    m_nVal = sPregParm.adwRegVal[n];
+                    nReg = sPregParm.adwRegAdd[n];
+                    nVal = sPregParm.adwRegVal[n];
                     // Only the low byte of each address and each value is printed, so 0x185
                     // appears as Reg[0x85].
-                    byTmp = (byte)(m_nReg);
+                    byTmp = (byte)(nReg);
                     sTmp = string.Format("   Reg[0x{0:X2}]", byTmp);
                     str1 = sTmp;
-                    byTmp = (byte)(m_nVal);
+                    byTmp = (byte)(nVal);
                     sTmp = string.Format(" 0x{0:X2}" + "", byTmp);
                     strRef = sTmp;
                     str += str1;
@@ -845,7 +845,7 @@ namespace IxbeZo
             int count = 0;
             //base
             sPreReg.byRegisterNum = 0x28;
-            byte bstr = 0x00;
+            byte byRegAdd = 0x00;
             for (count = 0; count < sPreReg.byRegisterNum; count++)
             {
                 // The first 0x23 (35) registers take consecutive addresses starting at 0x85, so
@@ -862,9 +862,9 @@ namespace IxbeZo
                     // fixed addresses 0x04, 0x06, 0x02, 0x03 and 0xF2; their values still come
                     // from the matching m_byEfuseArr slot, so m_byEfuseArr must hold at least 0x28
                     // (40) entries.
-                    if (count == 0x23) bstr = 0x04; else if (count == 0x24) bstr = 0x06; else if (count == 0x25) bstr = 0x02; else
-                        if (count == 0x26) bstr = 0x03; else bstr = 0xF2;
-                    sPreReg.adwRegAdd[count] = bstr;
+                    if (count == 0x23) byRegAdd = 0x04; else if (count == 0x24) byRegAdd = 0x06; else if (count == 0x25) byRegAdd = 0x02; else
+                        if (count == 0x26) byRegAdd = 0x03; else byRegAdd = 0xF2;
+                    sPreReg.adwRegAdd[count] = byRegAdd;
                     sPreReg.adwRegVal[count] = m_byEfuseArr[count];
                 }
             }

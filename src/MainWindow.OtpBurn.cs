@@ -30,7 +30,7 @@ namespace IxbeZo
                 return;
             }
 
-            ushort uswId = 128;
+            ushort uswSrcAdr = 128;
             ushort uswDestAdr = 640;
             ushort uswLenth = 374;
             int i = 0;
@@ -43,10 +43,10 @@ namespace IxbeZo
             {
                 for (i = 0; i < uswLenth; i++)
                 {
-                    if (m_byWEfuseBitArr[uswId + i] != m_byWEfuseBitArr[uswDestAdr + i])
+                    if (m_byWEfuseBitArr[uswSrcAdr + i] != m_byWEfuseBitArr[uswDestAdr + i])
                     {
                         string strError;
-                        strError = "gloc:" + i + "gsrc:" + m_byWEfuseBitArr[uswId + i] + "gtgt:" + m_byWEfuseBitArr[uswDestAdr + i];
+                        strError = "gloc:" + i + "gsrc:" + m_byWEfuseBitArr[uswSrcAdr + i] + "gtgt:" + m_byWEfuseBitArr[uswDestAdr + i];
                         MessageBox.Show(strError);
                         return;
                     }
@@ -56,10 +56,10 @@ namespace IxbeZo
             {
                 for (i = 0; i < uswLenth; i++)
                 {
-                    if (m_byREfuseBitArr[uswId + i] != m_byREfuseBitArr[uswDestAdr + i])
+                    if (m_byREfuseBitArr[uswSrcAdr + i] != m_byREfuseBitArr[uswDestAdr + i])
                     {
                         string strError;
-                        strError = "oloc:" + i + "osrc:" + m_byREfuseBitArr[uswId + i] + "otgt:" + m_byREfuseBitArr[uswDestAdr + i];
+                        strError = "oloc:" + i + "osrc:" + m_byREfuseBitArr[uswSrcAdr + i] + "otgt:" + m_byREfuseBitArr[uswDestAdr + i];
                         MessageBox.Show(strError);
                         return;
                     }
@@ -179,13 +179,13 @@ namespace IxbeZo
                 return;
             }
 
-            ushort wBufAdr = 110;
+            ushort wBufLen = 110;
             ushort wTgtAdr = 512;
 
             // In read mode, entry 0 carries the byte count (110). The returned data comes back in
             // adwRegVal[1..110].
             sPreReg.adwRegAdd[0] = 0;
-            sPreReg.adwRegVal[0] = wBufAdr;
+            sPreReg.adwRegVal[0] = wBufLen;
             nRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough(0, ref sPreReg);
             if (nRet != 0)
             {
@@ -198,7 +198,7 @@ namespace IxbeZo
             // selected buffer. The write at offset 512 below then sends these same bytes back.
             if (m_byWriteBufSrcMode == 1)
             {
-                for (i = 0; i < wBufAdr; i++)
+                for (i = 0; i < wBufLen; i++)
                 {
                     m_byWEfuseBitArr[i] = (byte)sPreReg.adwRegVal[i + 1];
                     m_byWEfuseBitArr[i + wTgtAdr] = (byte)sPreReg.adwRegVal[i + 1];
@@ -206,7 +206,7 @@ namespace IxbeZo
             }
             else if (m_byWriteBufSrcMode == 2)
             {
-                for (i = 0; i < wBufAdr; i++)
+                for (i = 0; i < wBufLen; i++)
                 {
                     m_byREfuseBitArr[i] = (byte)sPreReg.adwRegVal[i + 1];
                     m_byREfuseBitArr[i + wTgtAdr] = (byte)sPreReg.adwRegVal[i + 1];
@@ -251,7 +251,7 @@ namespace IxbeZo
 
             status = DllDebuggerAPI.DLL_GPLB32SetOptType(byCmdType, byOptSubType);
             sPreReg.adwRegAdd[0] = 0;
-            sPreReg.adwRegVal[0] = wBufAdr;
+            sPreReg.adwRegVal[0] = wBufLen;
             nRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough(1, ref sPreReg);
             if (nRet != 0)
             {
@@ -295,17 +295,17 @@ namespace IxbeZo
             // First write: the 110 bytes at buffer offset 0..109 go to target address 512, with
             // the count in entry 0 and the data in entries 1..110.
             sPreReg.adwRegAdd[0] = wTgtAdr;
-            sPreReg.adwRegVal[0] = wBufAdr;
+            sPreReg.adwRegVal[0] = wBufLen;
             if (m_byWriteBufSrcMode == 1)
             {
-                for (i = 0; i < wBufAdr; i++)
+                for (i = 0; i < wBufLen; i++)
                 {
                     sPreReg.adwRegVal[i + 1] = m_byWEfuseBitArr[i];
                 }
             }
             else if (m_byWriteBufSrcMode == 2)
             {
-                for (i = 0; i < wBufAdr; i++)
+                for (i = 0; i < wBufLen; i++)
                 {
                     sPreReg.adwRegVal[i + 1] = m_byREfuseBitArr[i];
                 }
@@ -336,20 +336,20 @@ namespace IxbeZo
             status = DllDebuggerAPI.DLL_GPLB32SetOptType(byCmdType, byOptSubType);
 
             // Second write: 374 entries from buffer offset 128 go to address 128.
-            sPreReg.adwRegAdd[0] = uswId;
+            sPreReg.adwRegAdd[0] = uswSrcAdr;
             sPreReg.adwRegVal[0] = uswLenth;
             if (m_byWriteBufSrcMode == 1)
             {
                 for (i = 0; i < uswLenth; i++)
                 {
-                    sPreReg.adwRegVal[i + 1] = m_byWEfuseBitArr[i + uswId];
+                    sPreReg.adwRegVal[i + 1] = m_byWEfuseBitArr[i + uswSrcAdr];
                 }
             }
             else if (m_byWriteBufSrcMode == 2)
             {
                 for (i = 0; i < uswLenth; i++)
                 {
-                    sPreReg.adwRegVal[i + 1] = m_byREfuseBitArr[i + uswId];
+                    sPreReg.adwRegVal[i + 1] = m_byREfuseBitArr[i + uswSrcAdr];
                 }
             }
             nRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough(1, ref sPreReg);
@@ -668,11 +668,11 @@ namespace IxbeZo
                 return;
             }
 
-            ushort wBufAdr = 110;
+            ushort wBufLen = 110;
             ushort wTgtAdr = 512;
 
             sPreReg.adwRegAdd[0] = 0;
-            sPreReg.adwRegVal[0] = wBufAdr;
+            sPreReg.adwRegVal[0] = wBufLen;
             nRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough(0, ref sPreReg);
             if (nRet != 0)
             {
@@ -685,7 +685,7 @@ namespace IxbeZo
             // offsets 0 and 512 of the selected buffer before verifying.
             if (m_byWriteBufSrcMode == 1)
             {
-                for (i = 0; i < wBufAdr; i++)
+                for (i = 0; i < wBufLen; i++)
                 {
                     m_byWEfuseBitArr[i] = (byte)sPreReg.adwRegVal[i + 1];
                     m_byWEfuseBitArr[i + wTgtAdr] = (byte)sPreReg.adwRegVal[i + 1];
@@ -693,7 +693,7 @@ namespace IxbeZo
             }
             else if (m_byWriteBufSrcMode == 2)
             {
-                for (i = 0; i < wBufAdr; i++)
+                for (i = 0; i < wBufLen; i++)
                 {
                     m_byREfuseBitArr[i] = (byte)sPreReg.adwRegVal[i + 1];
                     m_byREfuseBitArr[i + wTgtAdr] = (byte)sPreReg.adwRegVal[i + 1];

@@ -586,7 +586,7 @@ namespace IxbeZo
             int byLow = 0;
 
             byte byRegL = 0x80;
-            byte byRegOutput7 = 3;
+            byte byRegOffset = 3;
             
 
             ret = 0;
@@ -597,7 +597,7 @@ namespace IxbeZo
                 iRegAdd = (byIndex * 8) + (6 * (byIndex / 2));
                 for (byLow = 0; byLow < 8; byLow++)
                 {
-                    m_byWEfuseBitArr[byRegL + iRegAdd + byLow] = (byte)((psPreReg.adwRegVal[byRegOutput7 + byIndex] >> (byLow)) & (0x01));
+                    m_byWEfuseBitArr[byRegL + iRegAdd + byLow] = (byte)((psPreReg.adwRegVal[byRegOffset + byIndex] >> (byLow)) & (0x01));
                 }
             }
 
@@ -842,14 +842,14 @@ namespace IxbeZo
         /// curve. For example, 25 / 32 with value 32 shows 25.000, and 100 / 127 with value 127
         /// shows 100.000.
         /// </summary>
-        private int HandleTxtBlkCurveDisplay(TextBlock txbBlk, ushort wWOutMaxVal, ushort wFactor1, ushort wFactor2)
+        private int HandleTxtBlkCurveDisplay(TextBlock txbBlk, ushort wSliderVal, ushort wFactor1, ushort wFactor2)
         {
             float fFactor2 = wFactor2;
             // wFactor2 is converted to float first so the division is not integer division, which
             // would give 0 for every pair passed here.
             float fCalFactor = (float)(wFactor1 / fFactor2);      //Hex-->%
-            float fWOutMaxDis = (float)(fCalFactor * wWOutMaxVal);
-            txbBlk.Text = string.Format("{0:F3}", fWOutMaxDis);
+            float fDisplayVal = (float)(fCalFactor * wSliderVal);
+            txbBlk.Text = string.Format("{0:F3}", fDisplayVal);
 
             HandleCtrlModeCurveShow();
 
