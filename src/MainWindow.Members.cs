@@ -94,7 +94,7 @@ namespace IxbeZo
             {
                 UpdateUserConfigToUI();
                 InitStatusReg();
-                checkBox_SimulateComm.IsChecked = (commonConfigSetting.m_byLogEn == 1);
+                checkBox_LogEn.IsChecked = (commonConfigSetting.m_byLogEn == 1);
             }
             else
             {

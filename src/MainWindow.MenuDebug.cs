@@ -310,7 +310,7 @@ namespace IxbeZo
 
                     commonConfigSetting.m_byLogEn = 0;
 
-                    if (checkBox_SimulateComm.IsChecked == true)
+                    if (checkBox_LogEn.IsChecked == true)
                     {
                         commonConfigSetting.m_byLogEn = 1;
                     }
@@ -374,10 +374,10 @@ namespace IxbeZo
                 OpenSpecifyConfig(openFileDialog1.FileName);
                 UpdateUserConfigToUI();
                 // The log checkbox follows the loaded file: it is ticked only when m_byLogEn is 1.
-                checkBox_SimulateComm.IsChecked = false;
+                checkBox_LogEn.IsChecked = false;
                 if (commonConfigSetting.m_byLogEn == 1)
                 {
-                    checkBox_SimulateComm.IsChecked = true;
+                    checkBox_LogEn.IsChecked = true;
                 }
             }
             else
@@ -442,7 +442,7 @@ namespace IxbeZo
             // configuration is updated only if a file is chosen.
             commonConfigSetting.m_byLogEn = 0;
 
-            if (checkBox_SimulateComm.IsChecked == true)
+            if (checkBox_LogEn.IsChecked == true)
             {
                 commonConfigSetting.m_byLogEn = 1;
             }     
@@ -525,7 +525,7 @@ namespace IxbeZo
             {
                 //only to show
                 m_byDebugFlag = 1;  
-                if (checkBox_SimulateComm.IsChecked == true)
+                if (checkBox_LogEn.IsChecked == true)
                 {
                     LogWriteDataToTxt();
                 }

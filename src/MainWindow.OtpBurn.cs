@@ -398,10 +398,10 @@ namespace IxbeZo
 
 
 
-            // In simulated-comm mode, 40 register bytes are packed from the selected buffer into
+            // With logging on, 40 register bytes are packed from the selected buffer into
             // sPreRReg and logged to text. This happens after the device writes, not in place of
             // them.
-            if (checkBox_SimulateComm.IsChecked == true)
+            if (checkBox_LogEn.IsChecked == true)
             {
                 sPreRReg.byRegisterNum = 40;
                 if (m_byWriteBufSrcMode == 1)
