@@ -712,7 +712,6 @@ namespace IxbeZo
             string str;
             string str1;
             string strRef = "";
-            bool bIsFirstLine = true;
             int n;
             byte byTmp = 0;
             string sTmp;
@@ -729,17 +728,12 @@ namespace IxbeZo
                 str = "";
                 str1 = "";
                 strRef = "";
-                bIsFirstLine = true;
                 //需要保存到具体文件的寄存器
-                if (bIsFirstLine == true)
-                {
-                    str += "        SelmerelTech  FT8215  Debugger    " + "\r\n";
-                    str += "----------------------------------------------------------------" + "\r\n";
-                    str += "      Type      Value";
-                    str += "\r\n";
-                    str += "----------------------------------------------------------------" + "\r\n";
-                    bIsFirstLine = false;
-                }
+                str += "        SelmerelTech  FT8215  Debugger    " + "\r\n";
+                str += "----------------------------------------------------------------" + "\r\n";
+                str += "      Type      Value";
+                str += "\r\n";
+                str += "----------------------------------------------------------------" + "\r\n";
                 for (n = 0; n < sPregParm.byRegisterNum; n++)
                 {
                     nReg = sPregParm.adwRegAdd[n];

@@ -104,28 +104,6 @@ namespace IxbeZo
 
 
 
-            // Mode 1 compares against the generated buffer and mode 2 against a loaded file; any
-            // other mode skips the comparison.
-            if (m_byWriteBufSrcMode == 1)
-            {
-                for (i = 0; i < wAdminParamSectionsize; i++)
-                {
-                    if (m_byWEfuseBitArr[wInitParamSectionstart_admin + i] != sPreReg.adwRegVal[1 + i])
-                    {
-                        string p = "rbkgloc:" + i + "gsrc:" + m_byWEfuseBitArr[wInitParamSectionstart_admin + i] + "gtgt:" + sPreReg.adwRegVal[1 + i];
-                    }
-                }
-            }
-            else if (m_byWriteBufSrcMode == 2)
-            {
-                for (i = 0; i < wAdminParamSectionsize; i++)
-                {
-                    if (m_byREfuseBitArr[wInitParamSectionstart_admin + i] != sPreReg.adwRegVal[1 + i])
-                    {
-                        string p = "rbkoloc:" + i + "osrc:" + m_byREfuseBitArr[wInitParamSectionstart_admin + i] + "otgt:" + sPreReg.adwRegVal[1 + i];
-                    }
-                }
-            }
 
 
             // The backup admin section is stored at 0x0200 so the image keeps the same layout as
@@ -159,26 +137,6 @@ namespace IxbeZo
             // First half of the chained CRC, over the primary parameter section.
             wInitCrcVal = crc16(m_byAdminREfuseBitArr, 0x0080, wParamSectionsize, wInitCrcVal);
             
-            if (m_byWriteBufSrcMode == 1)
-            {
-                for (i = 0; i < wParamSectionsize; i++)
-                {
-                    if (m_byWEfuseBitArr[0x0080 + i] != sPreReg.adwRegVal[1 + i])
-                    {
-                        string p = "rcgloc:" + i + "gsrc:" + m_byWEfuseBitArr[0x0080 + i] + "gtgt:" + sPreReg.adwRegVal[1 + i];
-                    }
-                }
-            }
-            else if (m_byWriteBufSrcMode == 2)
-            {
-                for (i = 0; i < wParamSectionsize; i++)
-                {
-                    if (m_byREfuseBitArr[0x0080 + i] != sPreReg.adwRegVal[1 + i])
-                    {
-                        string p = "roloc:" + i + "osrc:" + m_byREfuseBitArr[0x0080 + i] + "otgt:" + sPreReg.adwRegVal[1 + i];
-                    }
-                }
-            }
 
             byPageStart = 6;
             byPageEnd = 5;
@@ -207,26 +165,6 @@ namespace IxbeZo
 
             m_wTgtSrcVal = wInitCrcVal;
 
-            if (m_byWriteBufSrcMode == 1)
-            {
-                for (i = 0; i < wParamSectionsize; i++)
-                {
-                    if (m_byWEfuseBitArr[0x280 + i] != sPreReg.adwRegVal[1 + i])
-                    {
-                        string p = "rckgloc:" + i + "gsrc:" + m_byWEfuseBitArr[0x280 + i] + "gtgt:" + sPreReg.adwRegVal[1 + i];
-                    }
-                }
-            }
-            else if (m_byWriteBufSrcMode == 2)
-            {
-                for (i = 0; i < wParamSectionsize; i++)
-                {
-                    if (m_byREfuseBitArr[0x280 + i] != sPreReg.adwRegVal[1 + i])
-                    {
-                        string p = "rckoloc:" + i + "osrc:" + m_byREfuseBitArr[0x280 + i] + "otgt:" + sPreReg.adwRegVal[1 + i];
-                    }
-                }
-            }
 
             return ret;
         }
@@ -363,7 +301,7 @@ namespace IxbeZo
                 //show current crc value
                 str = String.Format("0x{0:X4}", wCrcVal);
                 label_SrcCrc.Content = str;
-                // Mode 2 tells HandleVerifyFlow to compare the readback against the loaded file.
+                // Mode 2 makes Write and Verify take the loaded file as their buffer.
                 m_byWriteBufSrcMode = 2;
 
                 Downloadtimer.Start();
@@ -639,18 +577,7 @@ namespace IxbeZo
 
             UInt16 wData;
 
-            DllDebuggerAPI.S_PreReg sTmpPreReg = new DllDebuggerAPI.S_PreReg();
-
-            sTmpPreReg.adwRegAdd = new UInt32[RetDef.REG_MAX_ADD];
-            sTmpPreReg.adwRegVal = new UInt32[RetDef.REG_MAX_ADD];
-
             sPreReg.byRegisterNum = 34;
-
-            for (iReg_num = 0; iReg_num < sPreReg.byRegisterNum; iReg_num++)
-            {
-                sTmpPreReg.adwRegAdd[iReg_num] = 0x00;
-                sTmpPreReg.adwRegVal[iReg_num] = 0x00;
-            }
 
             byte byCfgRegNum = 32;
 
@@ -718,12 +645,7 @@ namespace IxbeZo
                 label_SrcCrc.Content = strInfo;
 
 
-            bool bRetTmp = true;
-        
-
-            string strOutputFile = m_strWriteBinFile;
-
-            iRet = WriteEfuse2Bin(bRetTmp, m_byWEfuseBitArr, strOutputFile);
+            iRet = WriteEfuse2Bin(true, m_byWEfuseBitArr, m_strWriteBinFile);
 
             if (iRet != 0)
                 return;
@@ -737,7 +659,7 @@ namespace IxbeZo
     
 
             Downloadtimer.Start();
-            // Mode 1 tells HandleVerifyFlow to compare the readback against the generated buffer.
+            // Mode 1 makes Write and Verify take the generated buffer.
             m_byWriteBufSrcMode = 1;
 
 
